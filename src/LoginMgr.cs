@@ -1,4 +1,3 @@
-using cn.sharesdk.unity3d;
 using cfg;
 using UnityEngine;
 using cyvalix.online.msg;

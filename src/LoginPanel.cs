@@ -114,7 +114,7 @@ public class LoginPanel : View {
 
 		ClickListener.Get(btn_finishSetPassword).onClick = delegate(GameObject go) {
 			string password = View.GetInputText(inp_setPassword);
-			if(CheckInput.CheckPassword(password)) {
+			if(Utils.CheckPassword(password)) {
 				if(!backupPassword) {
 					CCreateUser msg = new CCreateUser();
 					msg.phoneNumber = phoneNum;
@@ -251,6 +251,8 @@ public class LoginPanel : View {
 	void OnSChangePassword(SChangePassword msg) {
 		if(msg.success) {
 			Singleton<LoginMgr>.Ins.SavePhoneNumberAndPasswordToPref(msg.phoneNumber, msg.password);
+			phoneNum = Singleton<LoginMgr>.Ins.phoneNum = msg.phoneNumber;
+			Singleton<LoginMgr>.Ins.password = msg.password;
 			CLogin cmsg = new CLogin();
 			cmsg.phoneNumber = msg.phoneNumber;
 			cmsg.password = msg.password;

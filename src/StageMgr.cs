@@ -2,6 +2,7 @@ using cfg;
 using System;
 using System.Collections.Generic;
 using cyvalix.cls.msg;
+using cyvalix.online.msg;
 
 public class StageEvent
 {

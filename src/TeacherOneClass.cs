@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using cfg;
-using util.dotween;
 using DG.Tweening;
 using cyvalix.cls.msg;
-using yb.ccm.msg;
 
 //班级界面
 public class TeacherOneClass:View{

@@ -3,7 +3,6 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using cfg;
-using yb.ccm.msg;
 using Random = UnityEngine.Random;
 
 //上传照片界面

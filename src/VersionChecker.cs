@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 
 public class VersionChecker : Singleton<VersionChecker> {
@@ -154,8 +154,10 @@ public class VersionChecker : Singleton<VersionChecker> {
                 AlertBox.Show("更新失败");
             }
         } catch (Exception) {
+            bytes = null;
         }
         ViewMgr.Ins.HideView<ProgressPanel>();
+        if (bytes == null) return;
         MessageBox.ShowConfirm("更新成功，需要重新启动应用", () => {
             Application.Quit();
         });

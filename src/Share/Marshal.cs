@@ -1,0 +1,8 @@
+namespace Share
+{
+	public interface Marshal
+	{
+		Octets marshal(Octets os);
+		Octets unmarshal(Octets os);
+	}
+}

@@ -1,0 +1,7 @@
+namespace cfg
+{
+    public class SchoolCfg : CfgTable<SchoolCfg>
+    {
+        public string name;
+    }
+}
