@@ -386,11 +386,29 @@ namespace UnityEngine.UI
         [Serializable] public partial class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public bool isOn { get => m_IsOn; set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(m_IsOn); } }
+        public ToggleGroup group;
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                if (value && group != null)
+                    foreach (Toggle t in group.GetComponentsInChildren<Toggle>(true)) if (t != this && t.group == group) t.isOn = false;
+                onValueChanged.Invoke(m_IsOn);
+            }
+        }
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable() && !(isOn && group != null && !group.allowSwitchOff)) isOn = !isOn;
         }
+    }
+
+    /// <summary>Toggles under it that name it as their group: at most one is on.</summary>
+    public partial class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff;
     }
 
     public partial class InputField : Selectable, IPointerClickHandler
