@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A list of clones of the cell template, under content (or this object). The template itself is kept hidden.
+/// A list of clones of the cell template, under content (or this object), named after it with their index
+/// ("m_cell(2)"). The template itself is kept hidden.
 /// </summary>
 public class UIScrollPanel : MonoBehaviour
 {
@@ -32,6 +33,7 @@ public class UIScrollPanel : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             GameObject go = Instantiate(cell, parent);
+            go.name = cell.name + "(" + i + ")";
             go.SetActive(true);
             cells.Add(go);
             fill(go, i);

@@ -251,11 +251,6 @@ namespace UnityEngine
         }
     }
 
-    public static partial class Physics
-    {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-    }
-
     public partial class AndroidJavaObject : IDisposable
     {
         readonly string m_ClassName;
