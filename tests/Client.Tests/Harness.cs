@@ -48,7 +48,7 @@ public class Proc : IDisposable
         throw new Exception("timed out waiting for " + pattern + "\n" + string.Join("\n", All));
     }
 
-    public void Dispose() { try { if (!p.HasExited) p.Kill(true); } catch { } p.Dispose(); }
+    public void Dispose() { try { if (!p.HasExited) { p.Kill(true); p.WaitForExit(5000); } } catch { } p.Dispose(); }
 }
 
 /// <summary>The stand-in server and one or more Players against it, each in its own folders.</summary>
@@ -87,6 +87,31 @@ public class App : IDisposable
     }
 
     public string Sms(string phone) => Server.WaitFor("^SMS " + phone + " (\\d+)").Groups[1].Value;
+
+    /// <summary>Signs up a new phone from the LoginPanel's first page with the code from the server's console, and
+    /// fills in the InfoPanel (广州市, its first school, for a student the grade); gives the screen with the tip it ends on.</summary>
+    public string Register(Player p, string phone, string password, bool teacher = false, string name = "小明", int grade = 1)
+    {
+        p.Click("btn_toLogin"); p.Type("inp_phoneNum", phone); p.Click("btn_finishInputPhoneNum"); p.Click("btn_resendCode");
+        p.Type("inp_code", Sms(phone)); p.Click("btn_fillCodeFinish");
+        p.Type("inp_setPassword", password); p.Click("btn_finishSetPassword");
+        p.Click(teacher ? "m_teacherToggle" : "m_studentToggle"); p.Click("btn_chooseIdentityFinish");
+        p.Click("btn_setName"); p.Type("inp_name", name); p.Click("btn_finishName");
+        p.Click("btn_setSex"); p.Click("btn_boy");
+        p.Click("btn_region"); p.Click("btn_g"); p.ClickText("广州市");
+        p.Click("btn_setSchool"); p.ClickText("广州市第一小学");
+        if (!teacher) { p.Click("btn_seStartTime"); p.Click("m_cell_1(" + (grade - 1) + ")"); }
+        p.Click("btn_finishAddInfo");
+        return p.Screen();
+    }
+
+    /// <summary>Logs in from the LoginPanel's first page; gives the screen it lands on.</summary>
+    public string Login(Player p, string phone, string password)
+    {
+        p.Click("btn_toLogin"); p.Type("inp_phoneNum", phone); p.Click("btn_finishInputPhoneNum");
+        p.Type("inp_password", password); p.Click("btn_login");
+        return p.Screen();
+    }
 
     static string FindRepo()
     {
@@ -133,4 +158,15 @@ public class Player
     public string Screen() => Do("screen");
     public string Click(string name) => Do("click " + name);
     public string Type(string name, string text) => Do("type " + name + " " + text);
+
+    /// <summary>A tap on the label showing that text (the tap reaches its clickable parent, as a list cell).</summary>
+    public string ClickText(string text) => Click(Regex.Match(Screen(), "^(\\S+) \"" + Regex.Escape(text) + "\"", RegexOptions.Multiline).Groups[1].Value);
+
+    /// <summary>Lets time pass until the screen shows that text (a push from the server); gives that screen.</summary>
+    public string WaitFor(string text)
+    {
+        string s = Screen();
+        for (int i = 0; i < 100 && !s.Contains(text); i++) { Thread.Sleep(50); Do("wait 0.1"); s = Screen(); }
+        return s;
+    }
 }
