@@ -193,8 +193,8 @@ public class ImageMirror : MaskableGraphic
 		case eSourcePosition.Bottom:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,vl,xr,yb,vb,ym,0,uvxr,iuvr,iuvl,uvyb,uvb,iuvb,uvl,0,   m_Sprite.border.x != 0,  m_Sprite.border.z != 0,  m_Sprite.border.y != 0,  false, color32);
-				drawSliced(vh,xl,vr,vl,xr,0,ym,vt,yl,uvxr,iuvr,iuvl,uvyb,0,uvl,iuvb,uvb,   m_Sprite.border.x != 0,  m_Sprite.border.z != 0,  false,  m_Sprite.border.y != 0, color32);
+				drawSliced(vh,xl,vr,vl,xr,yb,vb,ym,0,uvxr,iuvr,iuvl,uvyb,uvb,iuvb,iuvt,0,   m_Sprite.border.x != 0,  m_Sprite.border.z != 0,  m_Sprite.border.y != 0,  false, color32);
+				drawSliced(vh,xl,vr,vl,xr,0,ym,vt,yl,uvxr,iuvr,iuvl,uvyb,0,iuvt,iuvb,uvb,   m_Sprite.border.x != 0,  m_Sprite.border.z != 0,  false,  m_Sprite.border.y != 0, color32);
 			}
 			else
 			{

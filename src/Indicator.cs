@@ -116,7 +116,7 @@ public class Indicator : MonoBehaviour
         FillVertices();
 
         // RotateVertices also re-samples heights, so only one of the two runs.
-        if (mDirection > 0)
+        if (mDirection != 0)
         {
             RotateVertices(mDirection);
         }
