@@ -184,7 +184,7 @@ public class ChuangGuan : View
 
         if (questionId2AnswerIndex.ContainsKey(currentQuestionId))
         {
-            btn_next.SetActive(true);
+            btn_next.SetActive(!IsLastQuestion());
             btn_nextDisable.SetActive(false);
         }
         else
@@ -237,7 +237,7 @@ public class ChuangGuan : View
     void ShowButtons()
     {
         bool islastQuestion = IsLastQuestion();
-        btn_next.SetActive(!islastQuestion);
+        btn_next.SetActive(!islastQuestion && questionId2AnswerIndex.ContainsKey(currentQuestionId));
         btn_sumbit.SetActive(islastQuestion);
     }
     

@@ -212,8 +212,7 @@ public class TeacherClassMgr : View
             m_studentInfo.SetActive(false);
 
             // Picks the back target from the name recorded by ActivePanel. From m_main it leaves
-            // this view for TeacherOneClass. From m_oneTask no panel is shown again, because all
-            // of them were just hidden.
+            // this view for TeacherOneClass.
             switch (curActivePanelName)
             {
                 case "m_main":
@@ -229,6 +228,7 @@ public class TeacherClassMgr : View
                     ActivePanel(m_main);
                     break;
                 case "m_oneTask":
+                    ActivePanel(m_changeClassTask);
                     break;
                 case "m_changeTaskName":
                     ActivePanel(m_oneTask);

@@ -11,8 +11,7 @@ public class TeacherCreateClassPanel : View
 {
 	private string createClassName = string.Empty;
 	/// <summary>
-	/// Stays at 0 until a grade cell is clicked, and it is not cleared in onShow, so a grade picked
-	/// on an earlier visit carries over.
+	/// Stays at 0 until a grade cell is clicked; onShow clears it with the label.
 	/// </summary>
 	private int grade;
 	private int classId;
@@ -94,6 +93,7 @@ public class TeacherCreateClassPanel : View
 		classId = 0;
 		m_succ.SetActive(false);
 		View.SetLabelText(txt_enterTime, string.Empty);
+		grade = 0;
 		ActivePanel(m_main);
 
 	}

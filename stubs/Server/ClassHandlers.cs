@@ -10,6 +10,9 @@ namespace Server
 {
 	public partial class GameServer
 	{
+		// a deleted task stays readable: a student's cached list may still open its detail, which needs its books
+		readonly List<TaskRec> deletedTasks = new List<TaskRec>();
+
 		void OnCreateClass(Session s, User u, CCreateClass m)
 		{
 			SCreateClass r = new SCreateClass { success = u != null && (u.userType == UserType.TEACHER || u.userType == UserType.ADMIN), grade = m.grade, name = m.name };
@@ -71,6 +74,7 @@ namespace Server
 				User st = Get(m.studentId);
 				Push(st, new SJoinClass { clz = ToClass(c) });
 				Push(st, ClassTasks(c.id));
+				if (OpenTask(c.id) != null) Assign(st, OpenTask(c.id));
 			}
 		}
 
@@ -110,6 +114,7 @@ namespace Server
 				tasks.Add(t);
 				r.taskId = t.id;
 				r.snail = Snail(c, t);
+				foreach (long id in c.students) Assign(Get(id), t);
 			}
 			s.Send(r);
 		}
@@ -124,7 +129,7 @@ namespace Server
 		void OnDeleteTask(Session s, CDeleteTask m)
 		{
 			TaskRec t = GetTask(m.classId, m.taskId);
-			if (t != null) tasks.Remove(t);
+			if (t != null) { tasks.Remove(t); deletedTasks.Add(t); }
 			s.Send(new SDeleteTask { success = t != null, classId = m.classId, taskId = m.taskId });
 		}
 
@@ -145,7 +150,7 @@ namespace Server
 		void OnGetTaskDetail(Session s, CGetTaskDetail m)
 		{
 			ClassRec c = GetClass(m.classId);
-			TaskRec t = GetTask(m.classId, m.taskId);
+			TaskRec t = GetTask(m.classId, m.taskId) ?? deletedTasks.FirstOrDefault(x => x.classId == m.classId && x.id == m.taskId);
 			SGetTaskDetail r = new SGetTaskDetail { classId = m.classId, taskId = m.taskId, isClose = t == null || t.close };
 			if (c != null && t != null)
 			{

@@ -177,6 +177,16 @@ namespace Server
 			return c.students.Sum(id => t.bookIds.Sum(b => Remain(Get(id), b)));
 		}
 
+		// a task's books become the student's reading tasks: a ReadStatus at the first stage, which StudentTask lists
+		void Assign(User st, TaskRec t)
+		{
+			foreach (int b in t.bookIds)
+				if (!st.reads.ContainsKey(b)) st.reads[b] = new ReadStatus { bookId = b, currentStageId = cfg.BookCfg.Get(b).stageIds[0] };
+			SAllReadTaskStatus all = new SAllReadTaskStatus();
+			foreach (var kv in st.reads) all.statusInfo[kv.Key] = kv.Value;
+			Push(st, all);
+		}
+
 		Class ToClass(ClassRec c)
 		{
 			TaskRec t = OpenTask(c.id);
