@@ -11,7 +11,7 @@ public class TeacherTests
 {
     const string AdminArgs = "--admin 13900000000:admin123";
 
-    static Player Teacher(App app, string phone = "teacher")
+    internal static Player Teacher(App app, string phone = "teacher")
     {
         Player t = app.Start(phone);
         app.Login(t, "13900000000", "admin123");
@@ -19,7 +19,7 @@ public class TeacherTests
     }
 
     /// <summary>Creates a class (first grade) from TeacherMainPanel and opens it; gives its id.</summary>
-    static string CreateClass(Player t, string name)
+    internal static string CreateClass(Player t, string name)
     {
         t.Click("btn_createClass"); t.Type("inp_className", name); t.Click("btn_seStartTime"); t.Click("m_cell(0)"); t.Click("btn_create");
         string id = Regex.Match(t.Screen(), "txt_classId1 \"(\\d+)\"").Groups[1].Value;
