@@ -25,7 +25,7 @@ public class StudentTests
     }
 
     /// <summary>Answers the open stage from question `from` to the last: its first `right` questions right, the rest wrong; doesn't submit.</summary>
-    static void Answer(Player s, int stageId, int right, int from = 1)
+    internal static void Answer(Player s, int stageId, int right, int from = 1)
     {
         List<int> ids = Questions[stageId];
         for (int i = from - 1; i < ids.Count; i++)
@@ -35,24 +35,11 @@ public class StudentTests
         }
     }
 
-    /// <summary>The admin logged in on TeacherMainPanel, with a first-grade class; ends on TeacherOneClass; gives its id.</summary>
+    /// <summary>The admin logged in, with a first-grade class open in TeacherOneClass; gives its id.</summary>
     static (Player, string) Teacher(App app, string className)
     {
-        Player t = app.Start("teacher");
-        app.Login(t, "13900000000", "admin123");
-        t.Click("btn_createClass"); t.Type("inp_className", className); t.Click("btn_seStartTime"); t.Click("m_cell(0)"); t.Click("btn_create");
-        string id = Regex.Match(t.Screen(), "txt_classId1 \"(\\d+)\"").Groups[1].Value;
-        t.Click("btn_confirm");
-        return (t, id);
-    }
-
-    /// <summary>From TeacherOneClass: a task with the first-grade books (both with all = true, else the first).</summary>
-    static void GiveTask(Player t, bool all)
-    {
-        t.Click("btn_getTask"); t.Type("inp_taskName", "第一周"); t.Type("inp_taskInfo", "读书"); t.Click("btn_addTask");
-        t.Do("choose m_dropDownLevel 1"); t.Click("m_cell(0)/btn_getToggle");
-        if (all) t.Click("m_cell(1)/btn_getToggle");
-        t.Click("btn_finish");
+        Player t = TeacherTests.Teacher(app);
+        return (t, TeacherTests.CreateClass(t, className));
     }
 
     /// <summary>From TeacherOneClass: accepts the first applicant and goes back.</summary>
@@ -169,7 +156,7 @@ public class StudentTests
         Assert.Contains("StudentTask/txt_noTaskHint", s.Screen());
 
         // a task set while she is online lists its books, with the stages left
-        GiveTask(t, all: true);
+        TeacherTests.GiveTask(t, "btn_getTask", "第一周", both: true);
         s.Click("StudentTask/btn_return"); s.Click("btn_task");
         string sc = s.Screen();
         Assert.Equal(2, Regex.Matches(sc, "scp_books/m_cell\\(\\d\\)/m_ongoing/txt_snailNum \"3\"").Count);
@@ -207,7 +194,7 @@ public class StudentTests
     {
         using var app = new App(AdminArgs);
         var (t, id) = Teacher(app, "一年一班");
-        GiveTask(t, all: false);
+        TeacherTests.GiveTask(t, "btn_getTask", "第一周");
         Player s = Student(app);
         s.Click("btn_class");
         string sc = s.Screen();

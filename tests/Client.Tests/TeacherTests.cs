@@ -1,8 +1,5 @@
-using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using cfg;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>J10-J12: a teacher's classes, reading tasks and class management, as the admin (type 5, teacher rights),
@@ -27,11 +24,14 @@ public class TeacherTests
         return id;
     }
 
-    /// <summary>From TeacherOneClass or the task list: a task with the first first-grade book; ends on TeacherOneClass.</summary>
-    static void GiveTask(Player t, string button, string name)
+    /// <summary>From TeacherOneClass or the task list: a task with the first first-grade book (both books with both = true);
+    /// ends on TeacherOneClass.</summary>
+    internal static void GiveTask(Player t, string button, string name, bool both = false)
     {
         t.Click(button); t.Type("inp_taskName", name); t.Type("inp_taskInfo", "读一本书"); t.Click("btn_addTask");
-        t.Do("choose m_dropDownLevel 1"); t.Click("m_cell(0)/btn_getToggle"); t.Click("btn_finish");
+        t.Do("choose m_dropDownLevel 1"); t.Click("m_cell(0)/btn_getToggle");
+        if (both) t.Click("m_cell(1)/btn_getToggle");
+        t.Click("btn_finish");
     }
 
     /// <summary>A new first-grade student who applies to the class by its id; ends on ChuangGuanEntry.</summary>
@@ -47,15 +47,8 @@ public class TeacherTests
     /// <summary>Plays the first stage of 小熊的森林日记 with the right answers from the data.</summary>
     static void PassFirstStage(Player s)
     {
-        string dir = Path.Combine(App.Repo, "Assets", "StreamingAssets", "cfg");
-        var questions = JArray.Parse(File.ReadAllText(Path.Combine(dir, "QuestionCfg.json")));
-        var ids = JArray.Parse(File.ReadAllText(Path.Combine(dir, "StageCfg.json"))).First(x => (int)x["id"] == 11)["questionIds"].Select(x => (int)x).ToList();
         s.ClickText("小熊的森林日记"); s.Click("btn_levelDetail"); s.Click("btn_go");
-        for (int i = 0; i < ids.Count; i++)
-        {
-            s.Click("m_select" + questions.First(q => (int)q["id"] == ids[i])["rightAnswerIndex"]);
-            s.Click(i < ids.Count - 1 ? "btn_next" : "btn_sumbit");
-        }
+        StudentTests.Answer(s, 11, 15); s.Click("btn_sumbit");
     }
 
     [Fact]
