@@ -65,9 +65,7 @@ namespace Server
 				foreach (ClassRec c in mine) all.classes.Add(ToClass(c));
 				s.Send(all);
 				foreach (ClassRec c in mine) s.Send(ClassTasks(c.id));
-				SAllReadTaskStatus st = new SAllReadTaskStatus();
-				foreach (var kv in u.reads) st.statusInfo[kv.Key] = kv.Value;
-				s.Send(st);
+				s.Send(ReadStatusOf(u));
 				SPassStageInfo ps = new SPassStageInfo();
 				long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 				foreach (var kv in u.finishMs)

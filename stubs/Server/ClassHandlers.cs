@@ -74,7 +74,8 @@ namespace Server
 				User st = Get(m.studentId);
 				Push(st, new SJoinClass { clz = ToClass(c) });
 				Push(st, ClassTasks(c.id));
-				if (OpenTask(c.id) != null) Assign(st, OpenTask(c.id));
+				TaskRec open = OpenTask(c.id);
+				if (open != null) Assign(st, open);
 			}
 		}
 

@@ -182,9 +182,14 @@ namespace Server
 		{
 			foreach (int b in t.bookIds)
 				if (!st.reads.ContainsKey(b)) st.reads[b] = new ReadStatus { bookId = b, currentStageId = cfg.BookCfg.Get(b).stageIds[0] };
+			Push(st, ReadStatusOf(st));
+		}
+
+		SAllReadTaskStatus ReadStatusOf(User u)
+		{
 			SAllReadTaskStatus all = new SAllReadTaskStatus();
-			foreach (var kv in st.reads) all.statusInfo[kv.Key] = kv.Value;
-			Push(st, all);
+			foreach (var kv in u.reads) all.statusInfo[kv.Key] = kv.Value;
+			return all;
 		}
 
 		Class ToClass(ClassRec c)
