@@ -59,6 +59,7 @@ public class LoginMgr : Singleton<LoginMgr> {
 	private void OnSCreateUser(SCreateUser msg) {
 		if(msg.errorCode==0){
 			loginUserType = 0;
+			loginUser = msg.phoneNumber;
 			Utils.SavePrefs(LoginMgr.PREF_PHONENUMBER, msg.phoneNumber);
 			Utils.SavePrefs(LoginMgr.PREF_PASSWORD, msg.password);
 			leaf = Consts.REGIS_USER_DEFAUL_LEAF;

@@ -250,6 +250,7 @@ public class LoginPanel : View {
 
 	void OnSChangePassword(SChangePassword msg) {
 		if(msg.success) {
+			backupPassword = false;
 			Singleton<LoginMgr>.Ins.SavePhoneNumberAndPasswordToPref(msg.phoneNumber, msg.password);
 			phoneNum = Singleton<LoginMgr>.Ins.phoneNum = msg.phoneNumber;
 			Singleton<LoginMgr>.Ins.password = msg.password;

@@ -150,9 +150,28 @@ namespace Server
 
 		void OnGetTaskDetail(Session s, CGetTaskDetail m)
 		{
-			ClassRec c = GetClass(m.classId);
-			TaskRec t = GetTask(m.classId, m.taskId) ?? deletedTasks.FirstOrDefault(x => x.classId == m.classId && x.id == m.taskId);
-			SGetTaskDetail r = new SGetTaskDetail { classId = m.classId, taskId = m.taskId, isClose = t == null || t.close };
+			s.Send(TaskDetail(m.classId, m.taskId));
+		}
+
+		// the mail it would send: the task's name, then each student's stages left per book, from the task detail
+		void OnExportData(Session s, CExportData m)
+		{
+			Console.WriteLine("EXPORT " + m.email + " " + m.classId + " " + m.taskId);
+			TaskRec t = GetTask(m.classId, m.taskId);
+			if (t != null)
+			{
+				Console.WriteLine("MAIL " + m.email + " " + t.name);
+				foreach (var kv in TaskDetail(m.classId, m.taskId).roleId2TaskDetail)
+					Console.WriteLine("MAIL " + kv.Value.name + string.Concat(t.bookIds.Select(b => " " + cfg.BookCfg.Get(b).name + ":" + Remain(Get(kv.Key), b))));
+			}
+			s.Send(new SExportData { success = t != null });
+		}
+
+		SGetTaskDetail TaskDetail(int classId, int taskId)
+		{
+			ClassRec c = GetClass(classId);
+			TaskRec t = GetTask(classId, taskId) ?? deletedTasks.FirstOrDefault(x => x.classId == classId && x.id == taskId);
+			SGetTaskDetail r = new SGetTaskDetail { classId = classId, taskId = taskId, isClose = t == null || t.close };
 			if (c != null && t != null)
 			{
 				r.bookIds.AddRange(t.bookIds);
@@ -165,7 +184,7 @@ namespace Server
 					r.roleId2TaskDetail[id] = d;
 				}
 			}
-			s.Send(r);
+			return r;
 		}
 
 		void OnGetRecomandClass(Session s, User u)

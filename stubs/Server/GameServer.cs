@@ -106,10 +106,7 @@ namespace Server
 					case CChangeTaskName m: OnChangeTaskName(s, m); break;
 					case CChangeTaskDesc m: OnChangeTaskDesc(s, m); break;
 					case CGetTaskDetail m: OnGetTaskDetail(s, m); break;
-					case CExportData m:
-						Console.WriteLine("EXPORT " + m.email + " " + m.classId + " " + m.taskId);
-						s.Send(new SExportData { success = true });
-						break;
+					case CExportData m: OnExportData(s, m); break;
 					case CGetRecomandClass m: OnGetRecomandClass(s, u); break;
 					case CGetScoreDetail m: s.Send(new SGetScoreDetail { scoreDetail = u == null ? new List<ScoreDetail>() : new List<ScoreDetail>(u.scores) }); break;
 					case CFinishStage m: OnFinishStage(s, u, m); break;

@@ -71,13 +71,21 @@ public class AccountTests
         p.Type("inp_setPassword", "newpass3"); p.Click("btn_finishSetPassword");
         Assert.Contains("Canvas/ChuangGuanEntry/m_levelPanel", p.Screen());
         Assert.Contains(Consts.TIP_WRONG_PASSWORD, app.Login(app.Start("third"), "13800000003", "secret3"));
+
+        // the reset is over: after logging out, a new phone gets its own code and account
+        p.Click("btn_my"); p.Click("btn_setting"); p.Click("btn_quit");
+        app.Register(p, "13800000005", "secret5");
+        Assert.Contains("Canvas/ChuangGuanEntry/m_levelPanel", app.Login(app.Start("fourth"), "13800000005", "secret5"));
     }
 
     [Fact]
     public void J5_SettingsAccountFeedbackAboutLogOutAndServerAlert()
     {
         using var app = new App();
-        app.Register(app.Start(), "13800000004", "secret4");
+        Player r = app.Start();
+        app.Register(r, "13800000004", "secret4");
+        r.Click("btn_quitStudent"); r.Click("btn_my"); r.Click("btn_setting"); r.Click("btn_account");
+        Assert.Contains("Settings/m_account/txt_phoneMumber \"13800000004\"", r.Screen());
         Player p = app.Start("other");
         app.Login(p, "13800000004", "secret4");
         p.Click("btn_my"); p.Click("btn_setting"); p.Click("btn_account");

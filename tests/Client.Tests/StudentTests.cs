@@ -227,6 +227,7 @@ public class StudentTests
         s.Click("btn_class"); s.Click("scp_myJoinedClass/m_cell(0)");
         sc = s.Screen();
         Assert.Contains("StudentOneClass/txt_name \"一年一班\"", sc);
+        Assert.Contains("StudentOneClass/txt_year \" | 一年级\"", sc);   // the admin's class has no school; hers is 广州市第一小学
         Assert.Contains("scp_task/m_cell(0)/txt_taskName \"第一周\"", sc);
         Assert.Contains("scp_task/m_cell(0)/m_snail/txt_taskRemain \"3\"", sc);
         s.Click("btn_detail");
