@@ -161,8 +161,8 @@ namespace Server
 			if (t != null)
 			{
 				Console.WriteLine("MAIL " + m.email + " " + t.name);
-				foreach (var kv in TaskDetail(m.classId, m.taskId).roleId2TaskDetail)
-					Console.WriteLine("MAIL " + kv.Value.name + string.Concat(t.bookIds.Select(b => " " + cfg.BookCfg.Get(b).name + ":" + Remain(Get(kv.Key), b))));
+				foreach (StudentTaskDetail d in TaskDetail(m.classId, m.taskId).roleId2TaskDetail.Values)
+					Console.WriteLine("MAIL " + d.name + string.Concat(t.bookIds.Select(b => " " + cfg.BookCfg.Get(b).name + ":" + Remain(d.bookId2ReadStatus, b))));
 			}
 			s.Send(new SExportData { success = t != null });
 		}

@@ -163,15 +163,15 @@ namespace Server
 		}
 
 		// stages left, as the client counts them (TaskDetailPanel): an unstarted book counts all its stages
-		int Remain(User u, int bookId)
+		int Remain(Dictionary<int, ReadStatus> reads, int bookId)
 		{
-			if (u != null && u.reads.TryGetValue(bookId, out ReadStatus rs)) return Singleton<StageMgr>.Ins.GetRemainSnail(rs);
+			if (reads != null && reads.TryGetValue(bookId, out ReadStatus rs)) return Singleton<StageMgr>.Ins.GetRemainSnail(rs);
 			return cfg.BookCfg.Get(bookId) == null ? 0 : Singleton<BookMgr>.Ins.GetBookSnail(bookId);
 		}
 
 		int Snail(ClassRec c, TaskRec t)
 		{
-			return c.students.Sum(id => t.bookIds.Sum(b => Remain(Get(id), b)));
+			return c.students.Sum(id => t.bookIds.Sum(b => Remain(Get(id)?.reads, b)));
 		}
 
 		// a task's books become the student's reading tasks: a ReadStatus at the first stage, which StudentTask lists
