@@ -70,6 +70,7 @@ public class LoginPanel : View {
 		ClickListener.Get(btn_finishInputPhoneNum).onClick = delegate(GameObject go) {
 			phoneNum = View.GetInputText(inp_phoneNum);
 			if(Utils.CheckPhoneNum(phoneNum)) {
+				backupPassword = false;
                 if (Application.internetReachability == NetworkReachability.NotReachable) {
                     AlertBox.Show("当前无网络");
                     return;
@@ -268,6 +269,7 @@ public class LoginPanel : View {
 			TimeDown.ShowCountDown("秒后重新发送", 60, this.gameObject, txt_codeTime, delegate() {
 				txt_codeTime.SetActive(false);
 				btn_resendCode.SetActive(true);
+				Singleton<LoginMgr>.Ins.canSendSms = true;
 				View.SetLabelText(txt_sendSmsPhone, "点击发送验证码");
 			});
 			View.SetLabelText(txt_sendSmsPhone, "验证码已发送至" + phoneNumToBackup);

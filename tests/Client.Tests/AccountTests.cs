@@ -63,17 +63,25 @@ public class AccountTests
     public void J4_ForgotPasswordSetsANewOneAndLogsIn()
     {
         using var app = new App();
-        app.Register(app.Start(), "13800000003", "secret3");
-        Player p = app.Start("other");
+        Player p = app.Start();
+        app.Register(p, "13800000003", "secret3");
+        p.Click("btn_quitStudent"); p.Click("btn_my"); p.Click("btn_setting"); p.Click("btn_quit");
         p.Click("btn_toLogin"); p.Type("inp_phoneNum", "13800000003"); p.Click("btn_finishInputPhoneNum"); p.Click("btn_forgetPassword");
+        p.Type("inp_forgetPhoneNum", "13800000003"); p.Click("btn_backPassword");
+        app.Sms("13800000003");
+        // the code page's back button, then a new phone: a registration, its code goes to that phone
+        p.Click("btn_fillCodeToInputPhoneNum"); p.Type("inp_phoneNum", "13800000006"); p.Click("btn_finishInputPhoneNum");
+        p.Do("wait 61"); p.Click("btn_resendCode");
+        app.Sms("13800000006");
+        p.Click("btn_fillCodeToInputPhoneNum"); p.Type("inp_phoneNum", "13800000003"); p.Click("btn_finishInputPhoneNum"); p.Click("btn_forgetPassword");
         p.Type("inp_forgetPhoneNum", "13800000003"); p.Click("btn_backPassword");
         p.Type("inp_code", app.Sms("13800000003")); p.Click("btn_fillCodeFinish");
         p.Type("inp_setPassword", "newpass3"); p.Click("btn_finishSetPassword");
         Assert.Contains("Canvas/ChuangGuanEntry/m_levelPanel", p.Screen());
         Assert.Contains(Consts.TIP_WRONG_PASSWORD, app.Login(app.Start("third"), "13800000003", "secret3"));
 
-        // the reset is over: after logging out, a new phone gets its own code and account
-        p.Click("btn_my"); p.Click("btn_setting"); p.Click("btn_quit");
+        // the reset is over and its count-down has given back the code button: after logging out, a new phone registers
+        p.Do("wait 61"); p.Click("btn_my"); p.Click("btn_setting"); p.Click("btn_quit");
         app.Register(p, "13800000005", "secret5");
         Assert.Contains("Canvas/ChuangGuanEntry/m_levelPanel", app.Login(app.Start("fourth"), "13800000005", "secret5"));
     }
