@@ -311,11 +311,12 @@ public partial class Controller : View
             }
             else
             {
-                // The ID photo is fetched over plain HTTP by roleId, separately from the game
-                // server connection; the answer arrives later in OnLoadImg.
-                string url = "http://www.appserver.example/user_img/" + info.roleId + ".png";
+                // The ID photo is fetched over HTTPS by roleId, separately from the game
+                // server connection; the answer arrives later in OnLoadImg, unless another row
+                // has been opened since.
+                string url = "https://www.appserver.example/user_img/" + info.roleId + ".png";
                 m_userimg.SetActive(false);
-                HttpUtil.Get(url, OnLoadImg);
+                HttpUtil.Get(url, delegate(byte[] response) { if (selectedApplier == info) OnLoadImg(response); });
             }
         };
     }

@@ -13,7 +13,7 @@ public class HttpUtil {
   public delegate void OnHttpRequestDone(byte[] response);
   static string Host(string url) {
     string host = Client2Gs.HttpHost;
-    return host == null || !url.StartsWith("http://") ? url : host + new System.Uri(url).PathAndQuery;
+    return host == null || !url.StartsWith("http") ? url : host + new System.Uri(url).PathAndQuery;
   }
   public static void Post(string url, Share.Marshal mar,  OnHttpRequestDone callback) {
     Utils.StartConroutine(doPost(url, mar, callback));
@@ -29,7 +29,7 @@ public class HttpUtil {
   public static IEnumerator doPost(string url, Share.Marshal mar, OnHttpRequestDone callback) {
     Octets octects = new Octets();
     octects.push(mar);
-    WWW www = new WWW(Host(url), octects.getBytes());
+    using WWW www = new WWW(Host(url), octects.getBytes());
     // Suspends until the request completes.
     yield return www;
     if (www.error != null) {
@@ -40,7 +40,7 @@ public class HttpUtil {
   }
 
   public static IEnumerator doPost(string url, byte[] raw, OnHttpRequestDone callback) {
-    WWW www = new WWW(Host(url), raw);
+    using WWW www = new WWW(Host(url), raw);
     yield return www;
     if (www.error != null) {
       callback(null);
@@ -55,7 +55,7 @@ public class HttpUtil {
 
   public static IEnumerator doGet(string url, OnHttpRequestDone callback) {
     // No body data, so WWW issues a GET.
-    WWW www = new WWW(Host(url));
+    using WWW www = new WWW(Host(url));
     yield return www;
     if (www.error != null) {
       callback(null);

@@ -349,6 +349,7 @@ public class InfoPanel : View {
 		SetLabelText(regionGroup.m_regionName, (object)cityName.name);
 		if (cityName.id < 0)
 		{
+			ClickListener.Get(((Component)regionGroup).gameObject).onClick = null;
 			regionGroup.m_isFather.SetActive(true);
 		}
 		else

@@ -77,6 +77,7 @@ public class LoginPanel : View {
                 }
 				if(!Client2Gs.Ins.Connected()) {
 					AlertBox.Show("正在连接服务器");
+					OnlineEvent.onConnectedGs -= OnConnectedGs;
 					OnlineEvent.onConnectedGs += OnConnectedGs;
 					Client2Gs.Ins.Connect();
 				} else {

@@ -15,6 +15,7 @@ public class Main : MonoBehaviour
 
     private string mLocalVersion = string.Empty;
     private string mPersistVersion = string.Empty;
+    private bool mCfgLoaded;
     /// <summary>
     /// LoadLocalVersion runs only up to its first yield here, so the managers below are initialized
     /// before either version file has been read.
@@ -138,11 +139,15 @@ public class Main : MonoBehaviour
     IEnumerator StartPreLoad()
     {
         yield return StartCoroutine(LoadAllCfg());
+        if (!mCfgLoaded)
+        {
+            yield break;
+        }
         foreach (string preload in preloadAbs)
         {
             yield return ResMgr.Ins.LoadAB(preload, null, false);
         }
-        // The login view opens only after all configs have been handed to their loaders.
+        // The login view opens only after all configs have been loaded.
         ViewMgr.Ins.ShowView<LoginPanel>(null, true);
         ViewMgr.Ins.CanvasSize = ViewMgr.Ins.CanvasTransfrom.sizeDelta;
     }
@@ -208,17 +213,21 @@ public class Main : MonoBehaviour
             if (string.IsNullOrEmpty(www.error))
             {
                 pair.Value(www.bytes);
+                www.Dispose();
             }
             else
             {
 
                 Debug.LogError(www.error);
-                // The first failed read ends the loop, so the remaining configs and BookMgr.Init
-                // are skipped.
+                www.Dispose();
+                // The first failed read ends the loop and the start: the remaining configs and
+                // BookMgr.Init are skipped and the login view does not open.
+                AlertBox.Show(Consts.TIP_REQUEST_ERROR);
                 yield break;
             }
         }        
         Singleton<BookMgr>.Ins.Init();
+        mCfgLoaded = true;
     }
 
     void OnDestroy()

@@ -8,8 +8,8 @@ public class VersionChecker : Singleton<VersionChecker> {
     private string mLocalVersion = string.Empty;
     private string mRemoteVersion = string.Empty;
 
-    private readonly string REMOTE_VERSION_FILE = "http://203.0.113.10/app/version1.txt";
-    private readonly string UPDATE_VERSION_PREFIX = "http://203.0.113.10/app/";
+    private readonly string REMOTE_VERSION_FILE = "https://203.0.113.10/app/version1.txt";
+    private readonly string UPDATE_VERSION_PREFIX = "https://203.0.113.10/app/";
 
     public void Init(string localVersion) {
         try {
@@ -30,7 +30,7 @@ public class VersionChecker : Singleton<VersionChecker> {
 
         byte[] bytes = System.Text.Encoding.UTF8.GetBytes(mLocalVersion);
         
-        FileStream fs = File.Create(path);
+        using FileStream fs = File.Create(path);
         fs.Write(bytes, 0, bytes.Length);
         fs.Flush();
         fs.Close();
@@ -140,7 +140,7 @@ public class VersionChecker : Singleton<VersionChecker> {
                 Logger.LogError("save path = " + path);
                 File.Delete(path);
 
-                FileStream fs = File.Create(path);
+                using FileStream fs = File.Create(path);
                 fs.Write(bytes, 0, bytes.Length);
                 fs.Flush();
                 fs.Close();
@@ -153,7 +153,9 @@ public class VersionChecker : Singleton<VersionChecker> {
             } else {
                 AlertBox.Show("更新失败");
             }
-        } catch (Exception) {
+        } catch (Exception e) {
+            Debug.LogError(e);
+            AlertBox.Show("更新失败");
             bytes = null;
         }
         ViewMgr.Ins.HideView<ProgressPanel>();

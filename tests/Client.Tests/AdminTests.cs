@@ -3,6 +3,7 @@ using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 using cfg;
+using UnityEngine;
 using Xunit;
 
 /// <summary>J13-J14: teacher qualification and the admin console; teacher, admin (and a student) in their own Players.</summary>
@@ -80,6 +81,24 @@ public class AdminTests
         Player t = app.Start("teacher");
         app.Register(t, "13800000002", "secret2", teacher: true, name: "王老师");
         t.Click("btn_quitTeacher");
+        Player t2 = app.Start("teacher2");
+        app.Register(t2, "13800000007", "secret7", teacher: true);
+        t2.Click("btn_startReview"); Photo(app, t2, Png2x2); t2.Click("btn_start"); t2.Click("btn_album"); t2.Click("btn_submit");
+
+        // in this process, so that a row's photo can come after another row is open: it is not shown there
+        Application.dataPath = Path.Combine(App.Repo, "Assets");
+        Application.streamingAssetsPath = app.Streaming();
+        Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(app.Dir, "inproc")).FullName;
+        Program.Start();
+        Program.Settle();
+        foreach (string c in new[] { "click btn_toLogin", "type inp_phoneNum 13900000000", "click btn_finishInputPhoneNum", "type inp_password admin123", "click btn_login", "click btn_my", "click btn_mgr", "click btn_mgrteacher" })
+            Program.Run(c);
+        foreach (string c in new[] { "m_cell(1)", "Controller/btn_back", "m_cell(0)" })
+            EngineHost.Click(Program.Find(c));
+        Program.Settle();
+        Assert.Contains("m_detail/txt_hint \"用户还未上传证件照\"", Program.Screen());
+        Assert.DoesNotContain("m_userimg", Program.Screen());
+        EngineHost.Reset();
 
         Player a = Controller(app);
         a.Click("btn_mgrteacher");

@@ -29,6 +29,16 @@ public class StartTests
         Assert.Contains("inp_phoneNum input \"13800000001\"", Program.Screen());
         Transform login = GameObject.Find("Canvas/LoginPanel").transform;
         Assert.Equal("secret1", login.Find("m_oldUserLogin/inp_password").GetComponent<InputField>().text);
+
+        // a table that can't be read stops the start with a tip: no login on missing data
+        string streaming = Directory.CreateTempSubdirectory("client-streaming").FullName;
+        App.Copy(Application.streamingAssetsPath, streaming);
+        File.Delete(Path.Combine(streaming, "cfg", "GradeCfg.json"));
+        Application.streamingAssetsPath = streaming;
+        Program.Start();
+        Program.Settle();
+        Assert.DoesNotContain("LoginPanel", Program.Screen());
+        Assert.Contains("AlertBox \"" + cfg.Consts.TIP_REQUEST_ERROR, Program.Screen());
         EngineHost.Reset();
     }
 }

@@ -52,6 +52,16 @@ public class UpdateTests
         Assert.Contains("AlertBox \"更新失败\"", s);
         Assert.DoesNotContain("MessageBox", s);
         Assert.False(File.Exists(Path.Combine(app.Dir, "phone", "version.txt")));
+
+        // a download that is no archive fails in the unpacking
+        File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(app.Dir, "http", "1.0.1")).FullName, "android_1.0.0.zip"), "not a zip");
+        p.P.Dispose();
+        p = app.Start();
+        p.Click("MessageBox/btn_ok");
+        s = p.Screen();
+        Assert.Contains("AlertBox \"更新失败\"", s);
+        Assert.DoesNotContain("MessageBox", s);
+        Assert.False(File.Exists(Path.Combine(app.Dir, "phone", "version.txt")));
     }
 
     [Fact]

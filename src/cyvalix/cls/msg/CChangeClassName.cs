@@ -5,7 +5,7 @@ namespace cyvalix.cls.msg
 {
 	/// <summary>
 	/// Wire layout: int classId, then string name. It writes the same first two fields as
-	/// CChangeClassInfo but sends no grade.
+	/// CChangeClassInfo but sends no grade, under a type code of its own.
 	/// </summary>
 	public class CChangeClassName : Message
 	{
@@ -16,7 +16,7 @@ namespace cyvalix.cls.msg
 		public delegate void Handler(CChangeClassName msg);
 		public static Handler handler;
 		public override void handle() { if (handler != null) handler(this); }
-		public override int getType() { return 0x30000b; }
+		public override int getType() { return 0x30002f; }
 		public override Octets marshal(Octets os)
 		{
 			os.push(this.classId);

@@ -22,8 +22,8 @@ namespace cyvalix.online.msg {
     }
 
     override public int getType() {
-      // 0x20 << 16 plus 17 gives 2097169.
-      return (0x20 << 16) + 17;
+      // 0x20 << 16 plus 35 gives 2097187; 17 is SLeafChange's.
+      return (0x20 << 16) + 35;
     }
 
     override public Octets marshal(Octets oc) {
