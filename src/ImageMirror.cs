@@ -124,27 +124,27 @@ public class ImageMirror : MaskableGraphic
 		// because the mirrored side shows that same border. With Left, xl = 0, xr = 200 and
 		// border.x = 20, vr = 20 and vl = 180.
 		if (mSourcePosition == eSourcePosition.Right || mSourcePosition == eSourcePosition.BottomRight || mSourcePosition == eSourcePosition.TopRight)
-			vr = xl + m_Sprite.border.z;
+			vr = xl + overrideSprite.border.z;
 		else
-			vr = xl + m_Sprite.border.x;
+			vr = xl + overrideSprite.border.x;
 
 		float vl;
 		if (mSourcePosition == eSourcePosition.Left || mSourcePosition == eSourcePosition.TopLeft || mSourcePosition == eSourcePosition.BottomLeft)
-			vl = xr-m_Sprite.border.x;
+			vl = xr-overrideSprite.border.x;
 		else 
-			vl = xr-m_Sprite.border.z;
+			vl = xr-overrideSprite.border.z;
 
 		float vt;
 		if (mSourcePosition == eSourcePosition.Bottom || mSourcePosition == eSourcePosition.BottomLeft || mSourcePosition == eSourcePosition.BottomRight)
-			vt = yl-m_Sprite.border.y;
+			vt = yl-overrideSprite.border.y;
 		else
-			vt = yl-m_Sprite.border.w;
+			vt = yl-overrideSprite.border.w;
 
 		float vb;
 		if (mSourcePosition == eSourcePosition.Top || mSourcePosition == eSourcePosition.TopLeft || mSourcePosition == eSourcePosition.TopRight)
-			vb = yb+m_Sprite.border.w;
+			vb = yb+overrideSprite.border.w;
 		else
-			vb = yb+m_Sprite.border.y;
+			vb = yb+overrideSprite.border.y;
 
 		float ufs = 1.0f / mainTexture.width;
 		float vfs = 1.0f / mainTexture.height;
@@ -166,8 +166,8 @@ public class ImageMirror : MaskableGraphic
 		case eSourcePosition.Left:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,xm,0,yb,vb,vt,yl,uvxr,iuvr,iuvl,0,uvb,iuvb,iuvt,uvl,m_Sprite.border.x != 0,  false,  m_Sprite.border.y != 0,  m_Sprite.border.w != 0, color32);
-				drawSliced(vh,0,xm,vl,xr,yb,vb,vt,yl,0,iuvl,iuvr,uvxr,uvb,iuvb,iuvt,uvl,false,m_Sprite.border.x != 0,  m_Sprite.border.y != 0,  m_Sprite.border.w != 0, color32);
+				drawSliced(vh,xl,vr,xm,0,yb,vb,vt,yl,uvxr,iuvr,iuvl,0,uvb,iuvb,iuvt,uvl,overrideSprite.border.x != 0,  false,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
+				drawSliced(vh,0,xm,vl,xr,yb,vb,vt,yl,0,iuvl,iuvr,uvxr,uvb,iuvb,iuvt,uvl,false,overrideSprite.border.x != 0,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
 			}
 			else
 			{
@@ -181,8 +181,8 @@ public class ImageMirror : MaskableGraphic
 		case eSourcePosition.Right:
 			if (isSliced)
 			{
-				drawSliced(vh,0,xm,vl,xr,yb,vb,vt,yl,0,iuvr,iuvl,uvyb,uvb,iuvb,iuvt,uvl,false,m_Sprite.border.z != 0,  m_Sprite.border.y != 0,  m_Sprite.border.w != 0, color32);
-				drawSliced(vh,xl,vr,xm,0,yb,vb,vt,yl,uvyb,iuvl,iuvr,0,uvb,iuvb,iuvt,uvl,m_Sprite.border.z != 0,  false,  m_Sprite.border.y != 0,  m_Sprite.border.w != 0, color32);
+				drawSliced(vh,0,xm,vl,xr,yb,vb,vt,yl,0,iuvr,iuvl,uvyb,uvb,iuvb,iuvt,uvl,false,overrideSprite.border.z != 0,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
+				drawSliced(vh,xl,vr,xm,0,yb,vb,vt,yl,uvyb,iuvl,iuvr,0,uvb,iuvb,iuvt,uvl,overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
 			}
 			else
 			{
@@ -193,8 +193,8 @@ public class ImageMirror : MaskableGraphic
 		case eSourcePosition.Bottom:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,vl,xr,yb,vb,ym,0,uvxr,iuvr,iuvl,uvyb,uvb,iuvb,iuvt,0,   m_Sprite.border.x != 0,  m_Sprite.border.z != 0,  m_Sprite.border.y != 0,  false, color32);
-				drawSliced(vh,xl,vr,vl,xr,0,ym,vt,yl,uvxr,iuvr,iuvl,uvyb,0,iuvt,iuvb,uvb,   m_Sprite.border.x != 0,  m_Sprite.border.z != 0,  false,  m_Sprite.border.y != 0, color32);
+				drawSliced(vh,xl,vr,vl,xr,yb,vb,ym,0,uvxr,iuvr,iuvl,uvyb,uvb,iuvb,iuvt,0,   overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  overrideSprite.border.y != 0,  false, color32);
+				drawSliced(vh,xl,vr,vl,xr,0,ym,vt,yl,uvxr,iuvr,iuvl,uvyb,0,iuvt,iuvb,uvb,   overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0, color32);
 			}
 			else
 			{
@@ -205,8 +205,8 @@ public class ImageMirror : MaskableGraphic
 		case eSourcePosition.Top:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,vl,xr,0,ym,vt,yl,uvxr,iuvr,iuvl,uvyb,0,iuvb,iuvt,uvl,   m_Sprite.border.x != 0,  m_Sprite.border.z != 0,  false,  m_Sprite.border.w != 0, color32);
-				drawSliced(vh,xl,vr,vl,xr,yb,vb,ym,0,uvxr,iuvr,iuvl,uvyb,uvl,iuvt,iuvb,0, m_Sprite.border.x != 0,  m_Sprite.border.z != 0,  m_Sprite.border.w != 0,  false, color32);
+				drawSliced(vh,xl,vr,vl,xr,0,ym,vt,yl,uvxr,iuvr,iuvl,uvyb,0,iuvb,iuvt,uvl,   overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  false,  overrideSprite.border.w != 0, color32);
+				drawSliced(vh,xl,vr,vl,xr,yb,vb,ym,0,uvxr,iuvr,iuvl,uvyb,uvl,iuvt,iuvb,0, overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  overrideSprite.border.w != 0,  false, color32);
 			}
 			else
 			{
@@ -218,10 +218,10 @@ public class ImageMirror : MaskableGraphic
 		case eSourcePosition.BottomLeft:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvxr,iuvr,iuvl,0,uvb,iuvb,iuvt,0,   m_Sprite.border.x != 0,  false,  m_Sprite.border.y != 0,  false, color32);
-				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvl,iuvr,uvxr,uvb,iuvb,iuvt,0,   false,m_Sprite.border.x != 0,  m_Sprite.border.y != 0,  false, color32);
-				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvxr,iuvr,iuvl,0,0,iuvt,iuvb,uvb,       m_Sprite.border.x != 0,  false,  false,  m_Sprite.border.y != 0, color32);
-				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvl,iuvr,uvxr,0,iuvt,iuvb,uvb,         false,m_Sprite.border.x != 0,  false,  m_Sprite.border.y != 0, color32);
+				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvxr,iuvr,iuvl,0,uvb,iuvb,iuvt,0,   overrideSprite.border.x != 0,  false,  overrideSprite.border.y != 0,  false, color32);
+				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvl,iuvr,uvxr,uvb,iuvb,iuvt,0,   false,overrideSprite.border.x != 0,  overrideSprite.border.y != 0,  false, color32);
+				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvxr,iuvr,iuvl,0,0,iuvt,iuvb,uvb,       overrideSprite.border.x != 0,  false,  false,  overrideSprite.border.y != 0, color32);
+				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvl,iuvr,uvxr,0,iuvt,iuvb,uvb,         false,overrideSprite.border.x != 0,  false,  overrideSprite.border.y != 0, color32);
 			}
 			else
 			{
@@ -234,10 +234,10 @@ public class ImageMirror : MaskableGraphic
 		case eSourcePosition.BottomRight:
 			if (isSliced)
 			{
-				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvr,iuvl,uvyb,uvb,iuvb,iuvt,0,              false,m_Sprite.border.z != 0,  m_Sprite.border.y != 0,  false, color32);
-				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvyb,iuvl,iuvr,0,uvb,iuvb,iuvt,0,              m_Sprite.border.z != 0,  false,  m_Sprite.border.y != 0,  false, color32);
-				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvr,iuvl,uvyb,0,iuvt,iuvb,uvb,                   false,m_Sprite.border.z != 0,  false,  m_Sprite.border.y != 0, color32);
-				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvyb,iuvl,iuvr,0,0,iuvt,iuvb,uvb,                   m_Sprite.border.z != 0,  false,  false, m_Sprite.border.y != 0, color32);
+				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvr,iuvl,uvyb,uvb,iuvb,iuvt,0,              false,overrideSprite.border.z != 0,  overrideSprite.border.y != 0,  false, color32);
+				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvyb,iuvl,iuvr,0,uvb,iuvb,iuvt,0,              overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0,  false, color32);
+				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvr,iuvl,uvyb,0,iuvt,iuvb,uvb,                   false,overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0, color32);
+				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvyb,iuvl,iuvr,0,0,iuvt,iuvb,uvb,                   overrideSprite.border.z != 0,  false,  false, overrideSprite.border.y != 0, color32);
 			}
 			else
 			{
@@ -251,10 +251,10 @@ public class ImageMirror : MaskableGraphic
 		case eSourcePosition.TopLeft:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvxr,iuvr,iuvl,0,0,iuvb,iuvt,uvl,                   m_Sprite.border.x != 0,              false,                             false,                         m_Sprite.border.w != 0, color32);
-				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvl,iuvr,uvxr,0,iuvb,iuvt,uvl,                   false,                               m_Sprite.border.x != 0,              false,                         m_Sprite.border.w != 0, color32);
-				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvxr,iuvr,iuvl,0,uvl,iuvt,iuvb,0,              m_Sprite.border.x != 0,              false,                         m_Sprite.border.w != 0,  false, color32);
-				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvl,iuvr,uvxr,uvl,iuvt,iuvb,0,              false,                               m_Sprite.border.x != 0,    m_Sprite.border.w != 0,  false, color32);
+				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvxr,iuvr,iuvl,0,0,iuvb,iuvt,uvl,                   overrideSprite.border.x != 0,              false,                             false,                         overrideSprite.border.w != 0, color32);
+				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvl,iuvr,uvxr,0,iuvb,iuvt,uvl,                   false,                               overrideSprite.border.x != 0,              false,                         overrideSprite.border.w != 0, color32);
+				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvxr,iuvr,iuvl,0,uvl,iuvt,iuvb,0,              overrideSprite.border.x != 0,              false,                         overrideSprite.border.w != 0,  false, color32);
+				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvl,iuvr,uvxr,uvl,iuvt,iuvb,0,              false,                               overrideSprite.border.x != 0,    overrideSprite.border.w != 0,  false, color32);
 			}
 			else
 			{
@@ -267,10 +267,10 @@ public class ImageMirror : MaskableGraphic
 		case eSourcePosition.TopRight:
 			if (isSliced)
 			{
-				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvr,iuvl,uvyb,0,iuvb,iuvt,uvl,                     false,              m_Sprite.border.z != 0,              false,                         m_Sprite.border.w != 0, color32);
-				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvyb,iuvl,iuvr,0,0,iuvb,iuvt,uvl,                     m_Sprite.border.z != 0,              false,                               false,                   m_Sprite.border.w != 0, color32);
-				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvr,iuvl,uvyb,uvl,iuvt,iuvb,0,                 false,            m_Sprite.border.z != 0,               m_Sprite.border.w != 0,   false, color32);
-				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvyb,iuvl,iuvr,0,uvl,iuvt,iuvb,0,                 m_Sprite.border.z != 0,              false,                              m_Sprite.border.w != 0,  false, color32);
+				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvr,iuvl,uvyb,0,iuvb,iuvt,uvl,                     false,              overrideSprite.border.z != 0,              false,                         overrideSprite.border.w != 0, color32);
+				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvyb,iuvl,iuvr,0,0,iuvb,iuvt,uvl,                     overrideSprite.border.z != 0,              false,                               false,                   overrideSprite.border.w != 0, color32);
+				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvr,iuvl,uvyb,uvl,iuvt,iuvb,0,                 false,            overrideSprite.border.z != 0,               overrideSprite.border.w != 0,   false, color32);
+				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvyb,iuvl,iuvr,0,uvl,iuvt,iuvb,0,                 overrideSprite.border.z != 0,              false,                              overrideSprite.border.w != 0,  false, color32);
 			}
 			else
 			{

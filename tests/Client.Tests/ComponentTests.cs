@@ -189,6 +189,10 @@ public class ComponentTests : IDisposable
         var slicedGo = Go("mirrorSliced");
         ((RectTransform)slicedGo.transform).sizeDelta = new Vector2(200, 100);
         var sliced = Add<ImageMirror>(slicedGo, i => { i.sprite = sprite; i.isSliced = true; Set(i, "mSourcePosition", ImageMirror.eSourcePosition.Bottom); });
+        // The same, given only as an override sprite: borders and UVs come from it.
+        var overGo = Go("mirrorOverride");
+        ((RectTransform)overGo.transform).sizeDelta = new Vector2(200, 100);
+        var over = Add<ImageMirror>(overGo, i => { i.overrideSprite = sprite; i.isSliced = true; Set(i, "mSourcePosition", ImageMirror.eSourcePosition.Bottom); });
 
         var gradGo = Go("title");
         Add<Text>(gradGo, t => t.text = "a\nb");
@@ -210,6 +214,9 @@ public class ComponentTests : IDisposable
         Assert.Equal(48, sm.vertices.Length);
         Near(XY(-100, -42, -100, 0, -84, 0, -84, -42), sm.vertices.Skip(4).Take(4));
         Assert.Equal(new[] { 0.125f, 0.9375f, 0.9375f, 0.125f, 0.9375f, 0.125f, 0.125f, 0.9375f }, sm.uv.Skip(4).Take(4).Concat(sm.uv.Skip(24).Take(4)).Select(u => u.y));
+        var om = MeshOf(over);
+        Assert.Equal(sm.vertices, om.vertices);
+        Assert.Equal(sm.uv, om.uv);
 
         // Lines at y 50..33.9 and 33.9..17.8: top, middle (t = 0.5) and bottom colours.
         Color32 top = new Color32(201, 101, 0, 255), mid = new Color32(100, 50, 0, 255), bot = new Color32(0, 0, 0, 255);
