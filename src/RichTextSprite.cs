@@ -48,8 +48,10 @@ public class RichTextSprite : MaskableGraphic
         {
             if (listTagInfor.Count > 0)
             {
-                // SpriteIndex must parse as an int.
-                return RichLable.SetFaceSprite(int.Parse(listTagInfor[0].SpriteIndex)).texture;
+                // SpriteIndex must parse as an int. A missing sprite falls back to the white texture.
+                Sprite sprite = RichLable.SetFaceSprite(int.Parse(listTagInfor[0].SpriteIndex));
+                if (sprite != null)
+                    return sprite.texture;
             }
             return s_WhiteTexture;
         }

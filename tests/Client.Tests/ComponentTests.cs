@@ -256,6 +256,11 @@ public class ComponentTests : IDisposable
         var s = Stream(label);
         Assert.All(s.Skip(second * 6).Take(6).Concat(s.Take(6)), v => Assert.Equal(Vector2.zero, v.uv0));
         Assert.Equal(new Vector2(0, 1), s[(second - 1) * 6].uv0);
+
+        // A first tag past the loaded sprites draws from the white texture.
+        RichLable.setValue(go, "%9hi %3");
+        EngineHost.Frame();
+        Assert.Same(Texture2D.whiteTexture, sprite.mainTexture);
     }
 
     [Fact]
