@@ -61,6 +61,9 @@ public class CameraOutline : MonoBehaviour
 
     void RefreshCommand()
     {
+        // While disabled there is no buffer; OnEnable builds it from the list.
+        if (renderCommand == null) return;
+
         renderCommand.Clear();
         // Transparent clear, so only the listed renderers appear in the silhouette.
         renderCommand.ClearRenderTarget(true, true, Color.clear);
@@ -86,7 +89,6 @@ public class CameraOutline : MonoBehaviour
         mCamera = null;
 
         silhouettes.Clear();
-        silhouettes = null;
     }
 
     void OnDestroy()

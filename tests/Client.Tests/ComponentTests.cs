@@ -411,6 +411,11 @@ public class ComponentTests : IDisposable
         var combine = (Material)Graphics.Recorded.Last()[3];
         Assert.Equal(2f, combine.GetFloat("_Strength"));
         Assert.Same(Graphics.Recorded[0][1], combine.GetTexture("_SolidSilhouette"));
+        // Disabling forgets the list; a renderer added meanwhile is drawn once enabled again.
+        outline.enabled = false;
+        outline.AddRenderer(a);
+        outline.enabled = true;
+        Assert.Equal(new object[] { "DrawRenderer", a, Get<Material>(outline, "silhouetteMaterial") }, Get<CommandBuffer>(outline, "renderCommand").Recorded.Skip(1).Single());
 
         camGo.AddComponent<ReflectionCamera>().Setup(256, 128);
         EngineHost.Frame();
