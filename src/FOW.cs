@@ -172,6 +172,15 @@ public sealed class FOW : MonoBehaviour
     // 移除单位，将单位移除到移除单位列表中来
     public void RemoveUnit(Unit unit)
     {
+        // The worker drains removals before additions, so a unit still waiting to be added is
+        // only taken back out.
+        lock (mAdded)
+        {
+            if (mAdded.Remove(unit))
+            {
+                return;
+            }
+        }
         lock (mRemoved)
         {
             mRemoved.Add(unit);

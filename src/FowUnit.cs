@@ -69,8 +69,9 @@ public class FowUnit : MonoBehaviour
             mUnit.moveable = moveable;
 
             // Removing and then adding makes the worker see the change. Removals are processed
-            // first, so the unit stays registered once.
-            if (enabled)
+            // first, so the unit stays registered once. An inactive unit is not registered, and
+            // OnEnable adds it later.
+            if (isActiveAndEnabled)
             {
                 FOW.Ins.RemoveUnit(mUnit);
                 FOW.Ins.AddUnit(mUnit);

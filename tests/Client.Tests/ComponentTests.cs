@@ -57,7 +57,7 @@ public class ComponentTests : IDisposable
         var mat = plane.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
         var heights = new float[64];
         for (int r = 2; r <= 4; r++) heights[r * 8 + 3] = 2f;
-        Add<FOW>(Go("fow"), f => { f.Plane = plane; f.MapRect = new Rect(0, 0, 8, 8); f.heights = heights; f.heightsRow = f.heightsCol = 8; });
+        var fow = Add<FOW>(Go("fow"), f => { f.Plane = plane; f.MapRect = new Rect(0, 0, 8, 8); f.heights = heights; f.heightsRow = f.heightsCol = 8; });
         Add<FowUnit>(Go("hero", null, 1.5f, 0, 3.5f), u => u.rov = 5);
 
         Color32[] px = null;
@@ -76,6 +76,21 @@ public class ComponentTests : IDisposable
         Assert.Equal(255, R(7, 5));  // 32 > 25: out of sight range
         // The texture is handed over when the blend reaches 1; the same frame ramps back by 0.1 / 0.25.
         Assert.Equal(0.6f, mat.GetFloat("_BlendFactor"), 4);
+
+        // A unit spawned and removed before the worker's next pass, and one made static while its object is inactive, are
+        // not drawn; the latter is counted once when shown again.
+        bool Drawn() => SpinWait.SpinUntil(() => Get<bool>(fow, "mNeedUpdateTexture"), 5000);
+        void Pass() { for (int i = 0; i < 50 && Get<bool>(fow, "mNeedUpdateTexture"); i++) EngineHost.Frame(); Assert.True(Drawn()); }
+        Assert.True(Drawn());
+        Add<FowUnit>(Go("ghost", null, 6.5f, 0, 6.5f), u => u.rov = 1).gameObject.SetActive(false);
+        var tower = Add<FowUnit>(Go("tower", null, 6.5f, 0, 0.5f), u => u.rov = 1);
+        tower.gameObject.SetActive(false);
+        tower.SetMoveable(false);
+        Pass();
+        Assert.Equal((1, 255, 255), (Get<BetterList<FOW.Unit>>(fow, "mUnits").size, Get<Color32[]>(fow, "mBuffer")[6 * 8 + 6].r, Get<Color32[]>(fow, "mBuffer")[6].r));
+        tower.gameObject.SetActive(true);
+        Pass();
+        Assert.Equal((2, 0), (Get<BetterList<FOW.Unit>>(fow, "mUnits").size, Get<Color32[]>(fow, "mBuffer")[6].r));
     }
 
     [Fact]
