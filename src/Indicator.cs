@@ -260,6 +260,7 @@ public class Indicator : MonoBehaviour
         }
 
         mMesh.vertices = mVertices;
+        mMesh.RecalculateBounds();
     }
 
     void RotateVertices(float angle)
@@ -279,5 +280,6 @@ public class Indicator : MonoBehaviour
         }
 
         mMesh.vertices = mVertices;
+        mMesh.RecalculateBounds();
     }
 }
