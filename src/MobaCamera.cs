@@ -298,7 +298,7 @@ public class MobaCamera : MonoBehaviour
             // Pointer ids are used as touch indices. Scanning stops at the first negative id, and
             // ids beyond the touch count are skipped. The result is the largest pairwise distance
             // in pixels, or 0 with fewer than two usable touches.
-            if (pt1 < 0) return dis;
+            if (pt1 < 0) return Mathf.Sqrt(dis);
             if (pt1 >= Input.touchCount) continue;
             var pos1 = Input.GetTouch(pt1).position;
             foreach (var pt2 in touchs)
