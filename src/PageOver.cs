@@ -218,10 +218,15 @@ public class PageOver : MonoBehaviour, IEndDragHandler
     }
 
     /// <summary>
-    /// Sets onclick so a drag end during this move does not start a competing snap.
+    /// Sets onclick so a drag end during this move does not start a competing snap. A tap during
+    /// a snap or another click move is ignored for the same reason.
     /// </summary>
     public void Onclick(int index)
     {
+        if (isupdate || onclick)
+        {
+            return;
+        }
         onclick = true;
         tw1 = content.DOLocalMoveX(( index +1 - _currentIndex) * -ItemWidth, 0.5f).OnComplete(() => 
         {
