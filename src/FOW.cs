@@ -65,7 +65,7 @@ public sealed class FOW : MonoBehaviour
     private Texture2D mTexture;                 // 迷雾纹理
 
     private Thread mThread;                     // 线程
-    private bool mNeedUpdateTexture = false;    // 是否需要更新纹理
+    private volatile bool mNeedUpdateTexture = false; // 是否需要更新纹理
     private bool mForward = true;               // 过渡方向
 
     private float mBlendFactor = 0f;            // 为了更平滑，将显示和隐藏做一个过渡
