@@ -131,6 +131,7 @@ public sealed class FOW : MonoBehaviour
     private void OnDestroy()
     {
         FOW.Ins = null;
+        Destroy(mTexture);
 
         if (mThread != null)
         {
