@@ -79,11 +79,15 @@ public class CameraOutline : MonoBehaviour
     {
         if (renderCommand == null) return;
 
+        DestroyImmediate(blurMaterial);
+        DestroyImmediate(silhouetteMaterial);
+        DestroyImmediate(combineMaterial);
         blurMaterial = null;
         silhouetteMaterial = null;
         combineMaterial = null;
 
         renderCommand.Clear();
+        renderCommand.Dispose();
         renderCommand = null;
 
         mCamera = null;
