@@ -31,6 +31,11 @@ public class LogTrace : MonoBehaviour
         Application.RegisterLogCallback(onLog);
     }
 
+    void OnDestroy()
+    {
+        Application.RegisterLogCallback(null);
+    }
+
     void onLog(string condition, string stacktrace, LogType type)
     {
         mConditions.Add(condition);
