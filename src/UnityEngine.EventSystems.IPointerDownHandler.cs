@@ -216,7 +216,7 @@ public class UIGesture : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
     {
         if (mSleepTimer >= 0)
         {
-            mSleepTimer += Time.deltaTime * Time.timeScale;
+            mSleepTimer += Time.deltaTime;
         }
     }
 
