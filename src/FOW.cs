@@ -81,7 +81,7 @@ public sealed class FOW : MonoBehaviour
 
 
     // 线程是否退出的标志
-    private bool mThreadAbort = false;
+    private volatile bool mThreadAbort = false;
 
     private void Awake()
     {

@@ -517,6 +517,6 @@ public class ImageMirror : MaskableGraphic
 		vertexHelper.AddVert(new Vector3(posMax.x * 2 - posMin.x, posMin.y, 0), color, new Vector2(uvMax.x, uvMin.y));
 
 		vertexHelper.AddTriangle(startIndex + 4, startIndex + 5, startIndex + 6);
-		vertexHelper.AddTriangle(startIndex + 6, startIndex + 4, startIndex + 4);
+		vertexHelper.AddTriangle(startIndex + 6, startIndex + 7, startIndex + 4);
 	}
 }

@@ -304,7 +304,7 @@ public class MobaCamera : MonoBehaviour
             foreach (var pt2 in touchs)
             {
                 if (pt1 == pt2) continue;
-                if (pt2 >= Input.touchCount) continue;
+                if (pt2 < 0 || pt2 >= Input.touchCount) continue;
                 var pos2 = Input.GetTouch(pt2).position;
                 var d = (pos1 - pos2).sqrMagnitude;
                 if (d > dis) dis = d;
