@@ -48,7 +48,7 @@ public class TeacherUploadImg : View
             {
                 ViewMgr.Ins.ShowTopView<ProgressPanel>(maxWaitTime);
                 string url = "http://www.upload-host.example:8080/uploadimg";
-                string data = "roleId=" + Singleton<LoginMgr>.Ins.roleId + "&format=png&data=" + Convert.ToBase64String(rawData);
+                string data = "roleId=" + Singleton<LoginMgr>.Ins.roleId + "&format=png&data=" + WWW.EscapeURL(Convert.ToBase64String(rawData));
                 HttpUtil.Post(url, Encoding.UTF8.GetBytes(data), OnUploadImgResponse);
             }else
             {

@@ -60,7 +60,7 @@ namespace Server
 			ctx.Response.Close();
 		}
 
-		// the app posts "roleId=<id>&format=png&data=<base64>" as a raw body, base64 not escaped
+		// the app posts the form "roleId=<id>&format=png&data=<base64>", its values URL-encoded
 		byte[] Upload(HttpListenerRequest req)
 		{
 			MemoryStream ms = new MemoryStream();
@@ -71,7 +71,7 @@ namespace Server
 				int i = kv.IndexOf('=');
 				if (i < 0) continue;
 				if (kv.Substring(0, i) == "roleId") roleId = kv.Substring(i + 1);
-				else if (kv.Substring(0, i) == "data") data = kv.Substring(i + 1);
+				else if (kv.Substring(0, i) == "data") data = WebUtility.UrlDecode(kv.Substring(i + 1));
 			}
 			byte[] png = data != null ? Convert.FromBase64String(data) : ms.ToArray();
 			if (!long.TryParse(roleId, out long id) || png.Length == 0) return Encoding.UTF8.GetBytes("FAIL");
