@@ -48,7 +48,8 @@ public class StudentOneClass : View
         View.SetLabelText(txt_name, classInfo.name);
         View.SetLabelText(txt_classId, classInfo.classId.ToString());
         View.SetLabelText(txt_studentNumber, classInfo.students.Count.ToString());
-        View.SetLabelText(txt_year, classInfo.schoolName + " | " + GradeCfg.Get(classInfo.grade).grade);
+        GradeCfg gradeCfg = GradeCfg.Get(classInfo.grade);
+        View.SetLabelText(txt_year, classInfo.schoolName + (gradeCfg != null ? " | " + gradeCfg.grade : string.Empty));
         scp_task.SetActive(false);
         m_cell.gameObject.SetActive(false);
         // The no-task hint uses classInfo.readTasks, while the list itself comes from

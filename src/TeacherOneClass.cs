@@ -50,7 +50,8 @@ public class TeacherOneClass:View{
         SetLabelText(txt_name, classInfo.name);
         SetLabelText(txt_classId, classInfo.classId.ToString());
         SetLabelText(txt_studentNumber, classInfo.students.Count.ToString());
-        SetLabelText(txt_year, Singleton<LoginMgr>.Ins.schoolName + "|" + GradeCfg.Get(classInfo.grade).grade);
+        GradeCfg gradeCfg = GradeCfg.Get(classInfo.grade);
+        SetLabelText(txt_year, Singleton<LoginMgr>.Ins.schoolName + (gradeCfg != null ? "|" + gradeCfg.grade : string.Empty));
         txt_noTaskHint.SetActive(classInfo.readTasks.Count == 0);
 		this.OnSGetClassTask(classMgr.GetClassTask(classInfo.classId));
 	}

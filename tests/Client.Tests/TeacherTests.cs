@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text.RegularExpressions;
 using cfg;
 using Xunit;
@@ -76,6 +77,13 @@ public class TeacherTests
         Assert.DoesNotContain("m_succ", s);
         t.Click("btn_seStartTime"); t.Click("m_cell(3)"); t.Click("btn_create"); t.Click("btn_confirm");
         Assert.Contains("TeacherOneClass/txt_year \"|四年级\"", t.Screen());
+
+        // data that no longer names the class's grade: the class still opens
+        string grades = Path.Combine(app.Streaming(), "cfg", "GradeCfg.json");
+        File.WriteAllText(grades, File.ReadAllText(grades).Replace("{\"id\": 4, \"grade\": \"四年级\"},", ""));
+        t = Teacher(app, "teacher2");
+        t.ClickText("三年二班");
+        Assert.Contains("TeacherOneClass/txt_noTaskHint", t.Screen());
     }
 
     [Fact]
