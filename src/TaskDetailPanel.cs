@@ -510,10 +510,15 @@ public class TaskDetailPanel : View {
     }
 
     /// <summary>
-    /// Selects the first task book by default. bookIds[0] throws on an empty list, so this assumes
-    /// the task has at least one book.
+    /// Selects the first task book by default; a task without books leaves the book tab empty.
     /// </summary>
     void FillBookInfo() {
+        if (sGetTaskDetail.bookIds.Count == 0) {
+            SetLabelText (txt_bookName, string.Empty);
+            scpBooks.Clear ();
+            scpStudents.Clear ();
+            return;
+        }
         bookPanelBookId = sGetTaskDetail.bookIds [0];
         var bookCfg = cfg.BookCfg.Get (bookPanelBookId);
         SetLabelText (txt_bookName, bookCfg.name);
