@@ -140,7 +140,7 @@ public class StageMgr : Singleton<StageMgr>
                 /*曾经玩完了书， 重新玩一遍*/
                 if (curStage == 0)
                 {
-                    bookStatus.currentStageId = stageId;
+                    bookStatus.currentStageId = msg.pass ? BookMgr.Ins.GetNextStageId(stageId) : stageId;
                 }
                 else if (curStage > 0 && curStage == stageId && msg.pass)
                 {

@@ -217,7 +217,7 @@ namespace Server
 				else if (replay)
 				{
 					rs.status[m.stageId] = si;
-					if (rs.currentStageId == 0) rs.currentStageId = m.stageId;
+					if (rs.currentStageId == 0) rs.currentStageId = next;
 					else if (rs.currentStageId > 0 && rs.currentStageId == m.stageId && r.pass) rs.currentStageId = next;
 				}
 				else
