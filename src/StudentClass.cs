@@ -259,6 +259,7 @@ public class StudentClass : View
 
         if (clz.classId < 0)
         {
+            View.SetLabelText(comp.txt_head, "我加入的班级");
             comp.m_head.SetActive(true);
             comp.m_noClassTip.SetActive(true);
 
@@ -266,6 +267,8 @@ public class StudentClass : View
             {
                 obj.SetActive(false);
             }
+
+            ClickListener.Get(cell).onClick = null;
         }
         else
         {
@@ -298,6 +301,8 @@ public class StudentClass : View
                 {
                     View.SetLabelText(comp.txt_head, "推荐班级");
                 }
+
+                ClickListener.Get(cell).onClick = null;
             }
 
             comp.m_noClassTip.SetActive(false);
