@@ -52,8 +52,8 @@ public class StudentOneClass : View
         View.SetLabelText(txt_year, classInfo.schoolName + (gradeCfg != null ? " | " + gradeCfg.grade : string.Empty));
         scp_task.SetActive(false);
         m_cell.gameObject.SetActive(false);
-        // The no-task hint uses classInfo.readTasks, while the list itself comes from
-        // GetClassTask, so the two can disagree.
+        // The no-task hint starts from classInfo.readTasks; OnSGetClassTask then sets it from the
+        // list itself, which comes from GetClassTask.
         txt_noTaskHint.SetActive(classInfo.readTasks.Count == 0);
 
 		// Uses the tasks ClassMgr already holds and sends no request.
@@ -82,6 +82,7 @@ public class StudentOneClass : View
         if (tasks.Count != 0) {
             taskScroll.Reset(tasks.Count, FillTaskScroll);
         }
+        txt_noTaskHint.SetActive(tasks.Count == 0);
     }
 
     void FillTaskScroll(GameObject cell, int index)
