@@ -186,6 +186,7 @@ public class ChuangGuanEntry : View
     {
         bookDropDown = m_dropDownBook.GetComponent<Dropdown>();
         bookDropDown.template.gameObject.SetActive(false);
+        bookDropDown.onValueChanged.RemoveListener(OnBookGradeChanged);
         bookDropDown.onValueChanged.AddListener(OnBookGradeChanged);   
     }
 
