@@ -94,6 +94,7 @@ public class TeacherMainPanel : View
 		// The list is drawn from classMgr.classList at show time; the red dots on it are refreshed
 		// only by OnNewApplier.
 		classScroll.Reset(classMgr.classList.Count, FillClassScroll);
+		txt_noClass.SetActive(classMgr.classList.Count == 0);
 
 		switch (LoginMgr.Ins.loginUserType)
 		{
@@ -111,6 +112,7 @@ public class TeacherMainPanel : View
 				btn_startReview.SetActive(false);
 				break;
 			case 4:
+				txt_stillVistor.SetActive(true);
 				break;
 		}
 	}
