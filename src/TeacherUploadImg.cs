@@ -128,6 +128,11 @@ public class TeacherUploadImg : View
 
     private void UpdateImg(int width,int height)
     {
+        if (image.sprite != null)
+        {
+            Destroy(image.sprite.texture);
+            Destroy(image.sprite);
+        }
         if (rawData != null)
         {
             Texture2D texture = new Texture2D(width, height);
@@ -144,6 +149,7 @@ public class TeacherUploadImg : View
     private void ResetData()
     {
         rawData = null;
+        UpdateImg(0, 0);
     }
 
     protected override void Awake()
