@@ -47,7 +47,7 @@ public class TeacherUploadImg : View
             if (rawData != null && rawData.Length > 0)
             {
                 ViewMgr.Ins.ShowTopView<ProgressPanel>(maxWaitTime);
-                string url = "http://www.upload-host.example:8080/uploadimg";
+                string url = "https://www.upload-host.example:8080/uploadimg";
                 string data = "roleId=" + Singleton<LoginMgr>.Ins.roleId + "&format=png&data=" + WWW.EscapeURL(Convert.ToBase64String(rawData));
                 HttpUtil.Post(url, Encoding.UTF8.GetBytes(data), OnUploadImgResponse);
             }else
@@ -123,16 +123,12 @@ public class TeacherUploadImg : View
         }else
         {
             rawData = null;
+            UpdateImg(0, 0);
         }
     }
 
     private void UpdateImg(int width,int height)
     {
-        if (image.sprite != null)
-        {
-            Destroy(image.sprite.texture);
-            Destroy(image.sprite);
-        }
         if (rawData != null)
         {
             Texture2D texture = new Texture2D(width, height);
