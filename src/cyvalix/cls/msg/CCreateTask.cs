@@ -25,9 +25,9 @@ namespace cyvalix.cls.msg
 			// duplicates, so Count equals the number of ids written, and their order is
 			// unspecified.
 			os.push(this.bookIds.Count);
-			foreach (var item_gen3097 in this.bookIds)
+			foreach (var item in this.bookIds)
 			{
-				os.push(item_gen3097);
+				os.push(item);
 			}
 			return os;
 		}
@@ -39,12 +39,12 @@ namespace cyvalix.cls.msg
 			{
 				// A count of zero or below reads no ids. Ids repeated in the stream collapse into
 				// one set entry.
-				int count_gen3097=os.pop_int();
-				for (int i_gen3097=0; i_gen3097<count_gen3097; ++i_gen3097)
+				int count=os.pop_int();
+				for (int i=0; i<count; ++i)
 				{
-					int item_gen3097;
-					item_gen3097=os.pop_int();
-					this.bookIds.Add(item_gen3097);
+					int item;
+					item=os.pop_int();
+					this.bookIds.Add(item);
 				}
 			}
 			return os;

@@ -18,21 +18,21 @@ namespace cyvalix.cls.msg
 			// A count-prefixed list of book ids. Set order is unspecified, so the receiver cannot
 			// rely on id order. Repeated ids read back collapse into one entry.
 			os.push(this.bookIds.Count);
-			foreach (var item_gen3098 in this.bookIds)
+			foreach (var item in this.bookIds)
 			{
-				os.push(item_gen3098);
+				os.push(item);
 			}
 			return os;
 		}
 		public override Octets unmarshal(Octets os)
 		{
 			{
-				int count_gen3098=os.pop_int();
-				for (int i_gen3098=0; i_gen3098<count_gen3098; ++i_gen3098)
+				int count=os.pop_int();
+				for (int i=0; i<count; ++i)
 				{
-					int item_gen3098;
-					item_gen3098=os.pop_int();
-					this.bookIds.Add(item_gen3098);
+					int item;
+					item=os.pop_int();
+					this.bookIds.Add(item);
 				}
 			}
 			return os;

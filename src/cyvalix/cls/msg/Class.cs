@@ -31,19 +31,19 @@ namespace cyvalix.cls.msg
 			// Three count-prefixed lists follow: appliers and students as longs, readTasks as
 			// ints. Each width must match between write and read.
 			os.push(this.appliers.Count);
-			foreach (var item_gen3107 in this.appliers)
+			foreach (var item in this.appliers)
 			{
-				os.push(item_gen3107);
+				os.push(item);
 			}
 			os.push(this.students.Count);
-			foreach (var item_gen3107 in this.students)
+			foreach (var item in this.students)
 			{
-				os.push(item_gen3107);
+				os.push(item);
 			}
 			os.push(this.readTasks.Count);
-			foreach (var item_gen3107 in this.readTasks)
+			foreach (var item in this.readTasks)
 			{
-				os.push(item_gen3107);
+				os.push(item);
 			}
 			return os;
 		}
@@ -58,30 +58,30 @@ namespace cyvalix.cls.msg
 			{
 				// Items are added to the existing sets without clearing them, so decode into a new
 				// Class. Repeated ids collapse into one entry.
-				int count_gen3107=os.pop_int();
-				for (int i_gen3107=0; i_gen3107<count_gen3107; ++i_gen3107)
+				int count=os.pop_int();
+				for (int i=0; i<count; ++i)
 				{
-					long item_gen3107;
-					item_gen3107=os.pop_long();
-					this.appliers.Add(item_gen3107);
+					long item;
+					item=os.pop_long();
+					this.appliers.Add(item);
 				}
 			}
 			{
-				int count_gen3107=os.pop_int();
-				for (int i_gen3107=0; i_gen3107<count_gen3107; ++i_gen3107)
+				int count=os.pop_int();
+				for (int i=0; i<count; ++i)
 				{
-					long item_gen3107;
-					item_gen3107=os.pop_long();
-					this.students.Add(item_gen3107);
+					long item;
+					item=os.pop_long();
+					this.students.Add(item);
 				}
 			}
 			{
-				int count_gen3107=os.pop_int();
-				for (int i_gen3107=0; i_gen3107<count_gen3107; ++i_gen3107)
+				int count=os.pop_int();
+				for (int i=0; i<count; ++i)
 				{
-					int item_gen3107;
-					item_gen3107=os.pop_int();
-					this.readTasks.Add(item_gen3107);
+					int item;
+					item=os.pop_int();
+					this.readTasks.Add(item);
 				}
 			}
 			return os;

@@ -10,7 +10,7 @@ namespace cyvalix.cls.msg
 		/// Class does not override Equals or GetHashCode, so this set compares by reference and
 		/// keeps two classes that have the same classId.
 		/// </summary>
-		public HashSet<Class> classes = new HashSet<cyvalix.cls.msg.Class>();
+		public HashSet<Class> classes = new HashSet<Class>();
 		public SAllClass()
 		{}
 		public delegate void Handler(SAllClass msg);
@@ -20,23 +20,23 @@ namespace cyvalix.cls.msg
 		public override Octets marshal(Octets os)
 		{
 			os.push(this.classes.Count);
-			foreach (var item_gen3103 in this.classes)
+			foreach (var item in this.classes)
 			{
-				os.push(item_gen3103);
+				os.push(item);
 			}
 			return os;
 		}
 		public override Octets unmarshal(Octets os)
 		{
 			{
-				int count_gen3103=os.pop_int();
-				for (int i_gen3103=0; i_gen3103<count_gen3103; ++i_gen3103)
+				int count=os.pop_int();
+				for (int i=0; i<count; ++i)
 				{
 					// A new Class is created for each item because pop fills the given instance in
 					// place.
-					Class item_gen3103=new global::cyvalix.cls.msg.Class();
-					os.pop(item_gen3103);
-					this.classes.Add(item_gen3103);
+					Class item=new Class();
+					os.pop(item);
+					this.classes.Add(item);
 				}
 			}
 			return os;
