@@ -38,13 +38,13 @@ namespace cyvalix.online.msg {
     }
 
     override public Octets unmarshal(Octets oc) {
-      int len101 = oc.pop_int();
-      for (int i = 0; i < len101; ++i) {
-        AddLeafRecord m101 = new AddLeafRecord();
+      int count = oc.pop_int();
+      for (int i = 0; i < count; ++i) {
+        AddLeafRecord item = new AddLeafRecord();
         // Records are appended to whatever addLeafList already holds; a count of zero or less adds
         // none.
-        oc.pop(m101);
-        addLeafList.Add(m101);
+        oc.pop(item);
+        addLeafList.Add(item);
       }
       return oc;
     }

@@ -38,11 +38,11 @@ namespace cyvalix.online.msg {
     /// existing contents, and a count of zero or less adds nothing.
     /// </summary>
     override public Octets unmarshal(Octets oc) {
-      int len101 = oc.pop_int();
-      for (int i = 0; i < len101; ++i) {
-        Feedback m101 = new Feedback();
-        oc.pop(m101);
-        feedbackList.Add(m101);
+      int count = oc.pop_int();
+      for (int i = 0; i < count; ++i) {
+        Feedback item = new Feedback();
+        oc.pop(item);
+        feedbackList.Add(item);
       }
       return oc;
     }

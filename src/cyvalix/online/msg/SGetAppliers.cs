@@ -36,13 +36,13 @@ namespace cyvalix.online.msg {
     }
 
     override public Octets unmarshal(Octets oc) {
-      int len101 = oc.pop_int();
-      for (int i = 0; i < len101; ++i) {
-        ApplierInfo m101 = new ApplierInfo();
-        oc.pop(m101);
+      int count = oc.pop_int();
+      for (int i = 0; i < count; ++i) {
+        ApplierInfo item = new ApplierInfo();
+        oc.pop(item);
         // HashSet.Add ignores an entry equal to one already present, so Count can end below
-        // len101.
-        appliers.Add(m101);
+        // the count read.
+        appliers.Add(item);
       }
       return oc;
     }

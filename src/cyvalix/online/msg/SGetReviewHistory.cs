@@ -38,12 +38,12 @@ namespace cyvalix.online.msg {
     }
 
     override public Octets unmarshal(Octets oc) {
-      int len101 = oc.pop_int();
-      for (int i = 0; i < len101; ++i) {
-        ReviewRecord m101 = new ReviewRecord();
+      int count = oc.pop_int();
+      for (int i = 0; i < count; ++i) {
+        ReviewRecord item = new ReviewRecord();
         // Each record is filled in place and appended to reviewList's existing entries.
-        oc.pop(m101);
-        reviewList.Add(m101);
+        oc.pop(item);
+        reviewList.Add(item);
       }
       return oc;
     }

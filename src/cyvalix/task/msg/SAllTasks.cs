@@ -37,12 +37,12 @@ namespace cyvalix.task.msg {
     }
 
     override public Octets unmarshal(Octets oc) {
-      int len101 = oc.pop_int();
-      for (int i = 0; i < len101; ++i) {
-        TaskInfo m101 = new TaskInfo();
+      int count = oc.pop_int();
+      for (int i = 0; i < count; ++i) {
+        TaskInfo item = new TaskInfo();
         // Each TaskInfo is appended to the tasks already held.
-        oc.pop(m101);
-        tasks.Add(m101);
+        oc.pop(item);
+        tasks.Add(item);
       }
       return oc;
     }
