@@ -123,7 +123,7 @@ public class InfoPanel : View {
 			ViewMgr.Ins.ShowView<ChuangGuanEntry>(null, true);
 		};
 		ClickListener.Get(btn_toChooseIdentify).onClick = delegate(GameObject go) {
-			if (Singleton<LoginMgr>.Ins.loginUserType == 0)
+			if (Singleton<LoginMgr>.Ins.loginUserType == UserType.VISTOR)
 			{
 				ViewMgr.Ins.ShowView<LoginPanel>("chooseIdentify", true);
 			}
@@ -154,7 +154,7 @@ public class InfoPanel : View {
 				AlertBox.Show(Consts.TIP_SCHOOL_IS_EMPTY);
 				return;
 			}
-			if (Singleton<LoginMgr>.Ins.regiserUserType == 1 && GradeCfg.Get(grade) == null)
+			if (Singleton<LoginMgr>.Ins.regiserUserType == UserType.STUDENT && GradeCfg.Get(grade) == null)
 			{
 				AlertBox.Show(Consts.TIP_GRADE_IS_EMPTY);
 				return;
@@ -324,11 +324,11 @@ public class InfoPanel : View {
 	{
 		if (msg.success)
 		{
-			if (msg.userType == 1)
+			if (msg.userType == UserType.STUDENT)
 			{
 				m_studentTip.SetActive(true);
 			}
-			else if (msg.userType == 2 || msg.userType == 3)
+			else if (msg.userType == UserType.TEACHER || msg.userType == UserType.TEACHER_IN_REVIEW)
 			{
 				m_teacherTip.SetActive(true);
 			}
@@ -486,7 +486,7 @@ public class InfoPanel : View {
 		SCompleteInfo.handler+=OnSCompleteInfo;
 		ActivePanel(m_main);
 		m_class.SetActive(false);
-		if (Singleton<LoginMgr>.Ins.loginUserType == 0)
+		if (Singleton<LoginMgr>.Ins.loginUserType == UserType.VISTOR)
 		{
 			EnableButtons();
 			ClearInfo();
@@ -569,7 +569,7 @@ public class InfoPanel : View {
 		if (m_main.activeSelf)
 		{
 			UpdateMainInfoPanel();
-			if (Singleton<LoginMgr>.Ins.loginUserType == 1 || Singleton<LoginMgr>.Ins.regiserUserType == 1)
+			if (Singleton<LoginMgr>.Ins.loginUserType == UserType.STUDENT || Singleton<LoginMgr>.Ins.regiserUserType == UserType.STUDENT)
 			{
 				m_studentNeedSee.SetActive(true);
 				m_studentImg.SetActive(true);

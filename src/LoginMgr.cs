@@ -44,7 +44,7 @@ public class LoginMgr : Singleton<LoginMgr> {
 
 	private void OnSUpdateApplier(SUpdateApplier msg) {
 		if(msg.approve && msg.applierId==LoginMgr.Ins.roleId){
-			loginUserType = 2;
+			loginUserType = UserType.TEACHER;
 			AlertBox.Show("您的教师资格审批已经通过了");
 			if(TeacherEvent.onBecomeTeacher!=null){
 				TeacherEvent.onBecomeTeacher();
@@ -58,7 +58,7 @@ public class LoginMgr : Singleton<LoginMgr> {
 
 	private void OnSCreateUser(SCreateUser msg) {
 		if(msg.errorCode==0){
-			loginUserType = 0;
+			loginUserType = UserType.VISTOR;
 			loginUser = msg.phoneNumber;
 			Utils.SavePrefs(LoginMgr.PREF_PHONENUMBER, msg.phoneNumber);
 			Utils.SavePrefs(LoginMgr.PREF_PASSWORD, msg.password);
@@ -79,7 +79,7 @@ public class LoginMgr : Singleton<LoginMgr> {
 
 	public bool IsStudent()
 	{
-		return loginUserType == 1;
+		return loginUserType == UserType.STUDENT;
 	}
 
 	private void OnSLeafChange(SLeafChange sLeafChange)

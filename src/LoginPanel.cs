@@ -136,9 +136,9 @@ public class LoginPanel : View {
 
 		ClickListener.Get(btn_chooseIdentityFinish).onClick = delegate(GameObject go) {
 			if (m_studentToggle.GetComponent<UnityEngine.UI.Toggle>().isOn)
-				Singleton<LoginMgr>.Ins.regiserUserType = 1;
+				Singleton<LoginMgr>.Ins.regiserUserType = UserType.STUDENT;
 			else if (m_teacherToggle.GetComponent<UnityEngine.UI.Toggle>().isOn)
-				Singleton<LoginMgr>.Ins.regiserUserType = 2;
+				Singleton<LoginMgr>.Ins.regiserUserType = UserType.TEACHER;
             ViewMgr.Ins.ShowView<InfoPanel>();
 		};
 
@@ -201,9 +201,9 @@ public class LoginPanel : View {
 	}
 
 	void OnSLoginFinish(SLoginFinish msg) {
-        if (Singleton<LoginMgr>.Ins.loginUserType == 1) {
+        if (Singleton<LoginMgr>.Ins.loginUserType == UserType.STUDENT) {
             ViewMgr.Ins.ShowView<ChuangGuanEntry>();
-        } else if (Singleton<LoginMgr>.Ins.loginUserType == 0) {
+        } else if (Singleton<LoginMgr>.Ins.loginUserType == UserType.VISTOR) {
             ActivePanel(m_teacherOrStudent);
         } else {
             ViewMgr.Ins.ShowView<TeacherMainPanel>();
