@@ -106,8 +106,8 @@ public class LoginMgr : Singleton<LoginMgr> {
 	{
 		if (phoneNum.Length > 0 && password.Length > 0)
 		{
-			Utils.SavePrefs("PHONENUMBER", phoneNum);
-			Utils.SavePrefs("PASSWORD", password);
+			Utils.SavePrefs(LoginMgr.PREF_PHONENUMBER, phoneNum);
+			Utils.SavePrefs(LoginMgr.PREF_PASSWORD, password);
 		}
 	}
 }

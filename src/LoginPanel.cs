@@ -223,8 +223,8 @@ public class LoginPanel : View {
 		if(param != null && param.ToString().Equals("chooseIdentify")) {
 			ActivePanel(m_teacherOrStudent);
 		} else {
-			string phoneNum = Utils.GetPrefs("PHONENUMBER", string.Empty);
-			string password = Utils.GetPrefs("PASSWORD", string.Empty);
+			string phoneNum = Utils.GetPrefs(LoginMgr.PREF_PHONENUMBER, string.Empty);
+			string password = Utils.GetPrefs(LoginMgr.PREF_PASSWORD, string.Empty);
 			if(Utils.CheckPhoneNum(phoneNum, false) && Utils.CheckPassword(password, false)) {
 				View.SetLabelText(txt_userPhoneNum, phoneNum);
 				View.SetInputText(inp_phoneNum, phoneNum);
@@ -322,8 +322,8 @@ public class LoginPanel : View {
 		} else {
 			ActivePanel(m_oldUserLogin);
 			View.SetLabelText(txt_userPhoneNum, phoneNum);
-			string prefPhone = Utils.GetPrefs("PHONENUMBER", string.Empty);
-			string prefPassword = Utils.GetPrefs("PASSWORD", string.Empty);
+			string prefPhone = Utils.GetPrefs(LoginMgr.PREF_PHONENUMBER, string.Empty);
+			string prefPassword = Utils.GetPrefs(LoginMgr.PREF_PASSWORD, string.Empty);
 			if(!phoneNum.Equals(prefPhone)) {
 				View.SetInputText(inp_password, string.Empty);
 			} else {
