@@ -281,7 +281,7 @@ public class InfoPanel : View {
 			}
 		}
 		int num = 0;
-		for (char c = 'a'; c <= 'z'; c += '\u0001')
+		for (char c = 'a'; c <= 'z'; c++)
 		{
 			CityName cityName = new CityName();
 			cityName.id = -1;
@@ -303,7 +303,7 @@ public class InfoPanel : View {
 				}
 			}
 		}
-		SetLabelText(txt_registerLeafNumber, (object)Consts.REGIS_USER_DEFAUL_LEAF.ToString());
+		SetLabelText(txt_registerLeafNumber, Consts.REGIS_USER_DEFAUL_LEAF.ToString());
 	}
 
 	private void OnClickRegionButton(GameObject go)
@@ -346,15 +346,15 @@ public class InfoPanel : View {
 		RegionGroup regionGroup = cell.GetComponent<RegionGroup>();
 		CityName cityName = cityNameList[index];
 		cell.SetActive(true);
-		SetLabelText(regionGroup.m_regionName, (object)cityName.name);
+		SetLabelText(regionGroup.m_regionName, cityName.name);
 		if (cityName.id < 0)
 		{
-			ClickListener.Get(((Component)regionGroup).gameObject).onClick = null;
+			ClickListener.Get(regionGroup.gameObject).onClick = null;
 			regionGroup.m_isFather.SetActive(true);
 		}
 		else
 		{
-			ClickListener.Get(((Component)regionGroup).gameObject).onClick = delegate(GameObject go)
+			ClickListener.Get(regionGroup.gameObject).onClick = delegate(GameObject go)
 			{
 				regionId = cityName.id;
 				SetButtonText(btn_region, string.Empty);
@@ -390,8 +390,8 @@ public class InfoPanel : View {
 		SchoolGroup schoolGroup = cell.GetComponent<SchoolGroup>();
 		SchoolCfg schoolCfg = schoolList[index];
 		cell.SetActive(true);
-		SetLabelText(schoolGroup.txt_schoolName, (object)schoolCfg.name);
-		ClickListener.Get(((Component)schoolGroup).gameObject).onClick = delegate(GameObject go)
+		SetLabelText(schoolGroup.txt_schoolName, schoolCfg.name);
+		ClickListener.Get(schoolGroup.gameObject).onClick = delegate(GameObject go)
 		{
 			if (schoolCfg.id != -1)
 			{
@@ -428,8 +428,8 @@ public class InfoPanel : View {
 	{
 		EnterYearGroup enterYearGroup = cell.GetComponent<EnterYearGroup>();
 		GradeCfg gradeCfg = gradeList[index];
-		SetLabelText(enterYearGroup.txt_enterYear, (object)gradeCfg.grade);
-		ClickListener.Get(((Component)enterYearGroup).gameObject).onClick = delegate(GameObject go)
+		SetLabelText(enterYearGroup.txt_enterYear, gradeCfg.grade);
+		ClickListener.Get(enterYearGroup.gameObject).onClick = delegate(GameObject go)
 		{
 			grade = gradeCfg.id;
 			SetButtonText(btn_seStartTime, string.Empty);
@@ -439,26 +439,26 @@ public class InfoPanel : View {
 
 	private void UpdateMainInfoPanel()
 	{
-		SetLabelText(txt_name, (object)name);
-		SetLabelText(txt_sex, (object)sex);
+		SetLabelText(txt_name, name);
+		SetLabelText(txt_sex, sex);
 		RegionCfg regionCfg = RegionCfg.Get(regionId);
 		if (regionCfg != null)
 		{
-			SetLabelText(txt_region, (object)regionCfg.regionName);
+			SetLabelText(txt_region, regionCfg.regionName);
 		}
 		else
 		{
-			SetLabelText(txt_region, (object)string.Empty);
+			SetLabelText(txt_region, string.Empty);
 		}
-		SetLabelText(txt_school, (object)schoolName);
+		SetLabelText(txt_school, schoolName);
 		GradeCfg gradeCfg = GradeCfg.Get(grade);
 		if (gradeCfg != null)
 		{
-			SetLabelText(txt_enterTime, (object)gradeCfg.grade);
+			SetLabelText(txt_enterTime, gradeCfg.grade);
 		}
 		else
 		{
-			SetLabelText(txt_enterTime, (object)string.Empty);
+			SetLabelText(txt_enterTime, string.Empty);
 		}
 	}
 
@@ -503,11 +503,11 @@ public class InfoPanel : View {
 		SetInputText(inp_className, string.Empty);
 		SetInputText(inp_name, string.Empty);
 		SetInputText(inp_otherSchool, string.Empty);
-		SetLabelText(txt_enterTime, (object)string.Empty);
-		SetLabelText(txt_name, (object)string.Empty);
-		SetLabelText(txt_region, (object)string.Empty);
-		SetLabelText(txt_school, (object)string.Empty);
-		SetLabelText(txt_sex, (object)string.Empty);
+		SetLabelText(txt_enterTime, string.Empty);
+		SetLabelText(txt_name, string.Empty);
+		SetLabelText(txt_region, string.Empty);
+		SetLabelText(txt_school, string.Empty);
+		SetLabelText(txt_sex, string.Empty);
 		SetButtonText(btn_setName, "请填写");
 		SetButtonText(btn_setSchool, "请填写");
 		SetButtonText(btn_setSex, "请填写");
@@ -529,28 +529,28 @@ public class InfoPanel : View {
 
 	private void FillInfo()
 	{
-		SetLabelText(txt_name, (object)Singleton<LoginMgr>.Ins.name);
-		SetLabelText(txt_sex, (object)((!Singleton<LoginMgr>.Ins.male) ? "女" : "男"));
-		SetLabelText(txt_school, (object)Singleton<LoginMgr>.Ins.schoolName);
+		SetLabelText(txt_name, Singleton<LoginMgr>.Ins.name);
+		SetLabelText(txt_sex, (!Singleton<LoginMgr>.Ins.male) ? "女" : "男");
+		SetLabelText(txt_school, Singleton<LoginMgr>.Ins.schoolName);
 		GradeCfg gradeCfg = GradeCfg.Get(Singleton<LoginMgr>.Ins.grade);
 		m_studentImg.SetActive(Singleton<LoginMgr>.Ins.IsStudent());
 		m_teacherImg.SetActive(!Singleton<LoginMgr>.Ins.IsStudent());
 		if (gradeCfg != null)
 		{
-			SetLabelText(txt_enterTime, (object)gradeCfg.grade);
+			SetLabelText(txt_enterTime, gradeCfg.grade);
 		}
 		else
 		{
-			SetLabelText(txt_enterTime, (object)string.Empty);
+			SetLabelText(txt_enterTime, string.Empty);
 		}
 		RegionCfg regionCfg = RegionCfg.Get(Singleton<LoginMgr>.Ins.provinceId);
 		if (regionCfg != null)
 		{
-			SetLabelText(txt_region, (object)regionCfg.regionName);
+			SetLabelText(txt_region, regionCfg.regionName);
 		}
 		else
 		{
-			SetLabelText(txt_region, (object)string.Empty);
+			SetLabelText(txt_region, string.Empty);
 		}
 	}
 
