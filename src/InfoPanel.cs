@@ -262,10 +262,10 @@ public class InfoPanel : View {
 			while (enumerator.MoveNext())
 			{
 				RegionCfg current = enumerator.Current;
-				string text = current.firstCharacter.Trim().ToLower();
-				if (!string.IsNullOrEmpty(text) && current.id != current.fatherId)
+				string initial = current.firstCharacter.Trim().ToLower();
+				if (!string.IsNullOrEmpty(initial) && current.id != current.fatherId)
 				{
-					char key = text[0];
+					char key = initial[0];
 					List<int> list = null;
 					if (shortCut2Cities.ContainsKey(key))
 					{
@@ -280,22 +280,22 @@ public class InfoPanel : View {
 				}
 			}
 		}
-		int num = 0;
+		int index = 0;
 		for (char c = 'a'; c <= 'z'; c++)
 		{
 			CityName cityName = new CityName();
 			cityName.id = -1;
 			cityName.name = (string.Empty + c).ToUpper();
 			cityNameList.Add(cityName);
-			shortCut2Index[c] = num;
-			num++;
+			shortCut2Index[c] = index;
+			index++;
 			if (shortCut2Cities.ContainsKey(c))
 			{
-				List<int> list2 = shortCut2Cities[c];
-				num += list2.Count;
-				foreach (int current2 in list2)
+				List<int> cityIds = shortCut2Cities[c];
+				index += cityIds.Count;
+				foreach (int cityId in cityIds)
 				{
-					RegionCfg regionCfg = RegionCfg.Get(current2);
+					RegionCfg regionCfg = RegionCfg.Get(cityId);
 					cityName = new CityName();
 					cityName.id = regionCfg.id;
 					cityName.name = regionCfg.regionName;
@@ -308,10 +308,10 @@ public class InfoPanel : View {
 
 	private void OnClickRegionButton(GameObject go)
 	{
-		Text componentInChildren = go.GetComponentInChildren<Text>();
-		if (componentInChildren)
+		Text label = go.GetComponentInChildren<Text>();
+		if (label)
 		{
-			char key = componentInChildren.text.ToLower().Trim()[0];
+			char key = label.text.ToLower().Trim()[0];
 			if (shortCut2Index.ContainsKey(key))
 			{
 				int index = shortCut2Index[key];
@@ -366,7 +366,7 @@ public class InfoPanel : View {
 
 	private void ShowSetSchool()
 	{
-		UIScrollPanel component = scp_school.GetComponent<UIScrollPanel>();
+		UIScrollPanel scroll = scp_school.GetComponent<UIScrollPanel>();
 		List<int> schoolId = RegionCfg.Get(regionId).SchoolId;
 		schoolList.Clear();
 		m_other.SetActive(false);
@@ -379,10 +379,10 @@ public class InfoPanel : View {
 				schoolList.Add(schoolCfg);
 			}
 		}
-		SchoolCfg item = SchoolCfg.Get(-1);
-		schoolList.Add(item);
-		component.Clear();
-		component.Reset(schoolList.Count, FillSchool);
+		SchoolCfg otherSchool = SchoolCfg.Get(-1);
+		schoolList.Add(otherSchool);
+		scroll.Clear();
+		scroll.Reset(schoolList.Count, FillSchool);
 	}
 
 	private void FillSchool(GameObject cell, int index)
@@ -419,9 +419,9 @@ public class InfoPanel : View {
 			}
 		}
 		gradeList.Sort(comparor);
-		UIScrollPanel component = scp_enterYear.GetComponent<UIScrollPanel>();
-		component.Clear();
-		component.Reset(gradeList.Count, FillGrade);
+		UIScrollPanel scroll = scp_enterYear.GetComponent<UIScrollPanel>();
+		scroll.Clear();
+		scroll.Reset(gradeList.Count, FillGrade);
 	}
 
 	private void FillGrade(GameObject cell, int index)
