@@ -54,11 +54,11 @@ public class GameConst
         // The height is measured at a fixed width of 276.
         TextGenerationSettings generationSettings = comUILabel.GetGenerationSettings(new Vector2(276f, 0f));
         TextGenerator textGenerator;
-        float factor1 = comUILabel.pixelsPerUnit;
+        float pixelsPerUnit = comUILabel.pixelsPerUnit;
         textGenerator = new TextGenerator();
-        Debug.LogError("unitPixed:" + factor1);
+        Debug.LogError("unitPixed:" + pixelsPerUnit);
         // 返回的值是像素，需要除以一个像素因子转换为坐标单位
-        float hight = textGenerator.GetPreferredHeight(tempText, generationSettings) / factor1;
+        float hight = textGenerator.GetPreferredHeight(tempText, generationSettings) / pixelsPerUnit;
         Debug.LogError("tempY:" + hight);
         return hight;
     }
@@ -72,9 +72,9 @@ public class GameConst
         Text comUILabel = go.GetComponent<Text>();
         TextGenerationSettings generationSettings = comUILabel.GetGenerationSettings(new Vector2(1000, 0f));
         TextGenerator textGenerator;
-        float factor1 = comUILabel.pixelsPerUnit;
+        float pixelsPerUnit = comUILabel.pixelsPerUnit;
         textGenerator = new TextGenerator();
-        float hight = textGenerator.GetPreferredHeight(tempText, generationSettings) / factor1;
+        float hight = textGenerator.GetPreferredHeight(tempText, generationSettings) / pixelsPerUnit;
         comUILabel.rectTransform.sizeDelta = new Vector2(comUILabel.rectTransform.sizeDelta.x, hight);
         return hight;
     }
@@ -86,16 +86,16 @@ public class GameConst
     {
         if (go == null)
         {
-            return (T)null;
+            return null;
         }
 
         // The search starts at the parent, so go's own components are never checked. Returns null
         // if no ancestor has T.
-        T comp = (T)null;
-        if (comp == (T)null)
+        T comp = null;
+        if (comp == null)
         {
             Transform t = go.transform.parent;
-            while (t != null && comp == (T)null)
+            while (t != null && comp == null)
             {
                 comp = t.gameObject.GetComponent<T>();
                 t = t.parent;
