@@ -21,22 +21,22 @@ public class ReadTxtTool
 	/// </summary>
 	public static Dictionary<string, string> DicGet(string text, char c)
 	{
-		Dictionary<string, string> _GetParameter = new Dictionary<string, string>();
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
 
 		MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(text));
 		StreamReader sr = new StreamReader(ms);
-		char[] POINTname = { c };
+		char[] separators = { c };
 		string line = string.Empty;
 		while ((line = sr.ReadLine()) != null)
 		{
-			string[] tokens = line.Split(POINTname , 2 , StringSplitOptions.RemoveEmptyEntries);
+			string[] tokens = line.Split(separators , 2 , StringSplitOptions.RemoveEmptyEntries);
 			if (tokens.Length < 2 || tokens[0] == null || tokens[1] == null)
 			{
 				continue;
 			}
-			_GetParameter.Add(tokens[0].Trim(), tokens[1].Trim());
+			parameters.Add(tokens[0].Trim(), tokens[1].Trim());
 		}
-		return _GetParameter;
+		return parameters;
 	}
 
 	/// <summary>
@@ -44,21 +44,21 @@ public class ReadTxtTool
 	/// </summary>
 	public static List<string> ListGet(string text, char c)
 	{
-		List<string> _GetList = new List<string>();
+		List<string> list = new List<string>();
 		MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(text));
 		StreamReader sr = new StreamReader(ms);
-		char[] POINTname = { c };
+		char[] separators = { c };
 		string line = string.Empty;
 		while ((line = sr.ReadLine()) != null)
 		{
-			string[] tokens = line.Split(POINTname , 2 , StringSplitOptions.RemoveEmptyEntries);
+			string[] tokens = line.Split(separators , 2 , StringSplitOptions.RemoveEmptyEntries);
 			if (tokens.Length <= 0 || tokens[0] == null)
 			{
 				continue;
 			}
-			_GetList.Add(tokens[0].Trim());
+			list.Add(tokens[0].Trim());
 		}
-		return _GetList;
+		return list;
 	}
 
 	/// <summary>
