@@ -35,24 +35,24 @@ public partial class Controller : View
             scp_teacher.SetActive(true);
             m_detail.SetActive(false);
 
-            cyvalix.online.msg.CGetAppliers C = new cyvalix.online.msg.CGetAppliers();
-            Client2Gs.Ins.Send(C, typeof(cyvalix.online.msg.SGetAppliers));
+            cyvalix.online.msg.CGetAppliers msg = new cyvalix.online.msg.CGetAppliers();
+            Client2Gs.Ins.Send(msg, typeof(cyvalix.online.msg.SGetAppliers));
         };
 
         ClickListener.Get(btn_prove).onClick = delegate(GameObject go)
         {
-            cyvalix.online.msg.CUpdateApplier C = new cyvalix.online.msg.CUpdateApplier();
-            C.applierId = selectedApplier.roleId;
-            C.approve = true;
-            Client2Gs.Ins.Send(C, typeof(cyvalix.online.msg.SUpdateApplier));
+            cyvalix.online.msg.CUpdateApplier msg = new cyvalix.online.msg.CUpdateApplier();
+            msg.applierId = selectedApplier.roleId;
+            msg.approve = true;
+            Client2Gs.Ins.Send(msg, typeof(cyvalix.online.msg.SUpdateApplier));
         };
 
         ClickListener.Get(btn_deny).onClick = delegate(GameObject go)
         {
-            cyvalix.online.msg.CUpdateApplier C = new cyvalix.online.msg.CUpdateApplier();
-            C.applierId = selectedApplier.roleId;
-            C.approve = false;
-            Client2Gs.Ins.Send(C, typeof(cyvalix.online.msg.SUpdateApplier));
+            cyvalix.online.msg.CUpdateApplier msg = new cyvalix.online.msg.CUpdateApplier();
+            msg.applierId = selectedApplier.roleId;
+            msg.approve = false;
+            Client2Gs.Ins.Send(msg, typeof(cyvalix.online.msg.SUpdateApplier));
         };
 
         ClickListener.Get(btn_feedback).onClick = delegate(GameObject go)
@@ -66,8 +66,8 @@ public partial class Controller : View
             m_feedbackDetail.SetActive(false);
             scrollFeedback.Clear();
 
-            cyvalix.online.msg.CGetAllFeedback C = new cyvalix.online.msg.CGetAllFeedback();
-            Client2Gs.Ins.Send(C, typeof(cyvalix.online.msg.SGetAllFeedback));
+            cyvalix.online.msg.CGetAllFeedback msg = new cyvalix.online.msg.CGetAllFeedback();
+            Client2Gs.Ins.Send(msg, typeof(cyvalix.online.msg.SGetAllFeedback));
         };
 
         ClickListener.Get(btn_addleafrerord).onClick = delegate(GameObject go)
@@ -75,8 +75,8 @@ public partial class Controller : View
             ActivePanel(m_addLeafRecord);
             scrollAddLeaf.Clear();
 
-            cyvalix.online.msg.CGetAddLeafRecord C = new cyvalix.online.msg.CGetAddLeafRecord();
-            Client2Gs.Ins.Send(C, typeof(cyvalix.online.msg.SGetAddLeafRecord));
+            cyvalix.online.msg.CGetAddLeafRecord msg = new cyvalix.online.msg.CGetAddLeafRecord();
+            Client2Gs.Ins.Send(msg, typeof(cyvalix.online.msg.SGetAddLeafRecord));
         };
 
         ClickListener.Get(btn_reviewRecord).onClick = delegate(GameObject go)
@@ -84,8 +84,8 @@ public partial class Controller : View
             ActivePanel(m_reviewRecord);
             scrollReviewRecord.Clear();
 
-            cyvalix.online.msg.CGetReviewHistory C = new cyvalix.online.msg.CGetReviewHistory();
-            Client2Gs.Ins.Send(C, typeof(cyvalix.online.msg.SGetReviewHistory));
+            cyvalix.online.msg.CGetReviewHistory msg = new cyvalix.online.msg.CGetReviewHistory();
+            Client2Gs.Ins.Send(msg, typeof(cyvalix.online.msg.SGetReviewHistory));
         };
 
         ClickListener.Get(btn_submit).onClick = delegate(GameObject go)
