@@ -97,8 +97,7 @@ public class LoginPanel : View {
 		ClickListener.Get(btn_fillCodeFinish).onClick = delegate(GameObject go) {
 			if(!backupPassword) {
 				CCheckSms msg = new CCheckSms();
-				string str = View.GetInputText(inp_code);
-				msg.sms = str;
+				msg.sms = View.GetInputText(inp_code);
 				msg.phoneNumber = phoneNum;
 				Client2Gs.Ins.Send(msg, typeof(SCheckSms));
 			} else {
