@@ -73,9 +73,9 @@ public class ProgressPanel : View
     protected override void Awake()
     {
         base.Awake();
-        var obj = gameObject.GetComponent<GameObjectData>();
-        m_pics = obj.GameObjects[0].gameObject.GetComponent<UIGameObjectList>().objects;
-        m_picsObj = obj.GameObjects[0].gameObject;
+        var data = gameObject.GetComponent<GameObjectData>();
+        m_pics = data.GameObjects[0].gameObject.GetComponent<UIGameObjectList>().objects;
+        m_picsObj = data.GameObjects[0].gameObject;
 
         ViewMgr.Ins.addView(this);
     }
