@@ -238,7 +238,7 @@ public class StageMgr : Singleton<StageMgr>
     public bool IsStageLocked(int stageId)
     {
         // Teachers and assistant teachers can open any stage.
-        if (LoginMgr.Ins.loginUserType == (int)UserType.TEACHER || LoginMgr.Ins.loginUserType == (int)UserType.ASSISTANT_TEACHER) //老师在出题， 
+        if (LoginMgr.Ins.loginUserType == UserType.TEACHER || LoginMgr.Ins.loginUserType == UserType.ASSISTANT_TEACHER) //老师在出题， 
         {
             return false;
         }
