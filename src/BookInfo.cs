@@ -49,7 +49,7 @@ public class BookInfo : View {
         stageScroll.Clear();
         stageScroll.Reset(bookCfg.stageIds.Count, FillStage, null);
        
-        if (Singleton<LoginMgr>.Ins.loginUserType == 1) {
+        if (Singleton<LoginMgr>.Ins.loginUserType == cyvalix.online.msg.UserType.STUDENT) {
             int remain = Singleton<StageMgr>.Ins.GetRemainSnail(bookCfg.id);
             View.SetLabelText(txt_snailRemain, remain.ToString());
             m_hasRemain.SetActive(remain > 0);
@@ -80,7 +80,7 @@ public class BookInfo : View {
         View.SetLabelText(txt_stageNumber, bookCfg.stageIds.Count);
         View.SetCorner(m_corner, bookCfg.id);
 
-        if (Singleton<LoginMgr>.Ins.loginUserType == 1) {
+        if (Singleton<LoginMgr>.Ins.loginUserType == cyvalix.online.msg.UserType.STUDENT) {
             int remain = Singleton<StageMgr>.Ins.GetRemainSnail(bookCfg.id);
             View.SetLabelText(txt_snailRemain, remain.ToString());
             m_hasRemain.SetActive(remain > 0);

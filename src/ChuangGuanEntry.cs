@@ -55,7 +55,7 @@ public class ChuangGuanEntry : View
 
         ClickListener.Get(btn_my).onClick = (GameObject go) =>
         {
-            if (LoginMgr.Ins.loginUserType == 1)
+            if (LoginMgr.Ins.loginUserType == cyvalix.online.msg.UserType.STUDENT)
             {
                 ViewMgr.Ins.ShowView<StudentPersonalCenter>();
             }
@@ -67,7 +67,7 @@ public class ChuangGuanEntry : View
 
         ClickListener.Get(btn_class).onClick = (GameObject go) =>
         {
-            if (LoginMgr.Ins.loginUserType == 1)
+            if (LoginMgr.Ins.loginUserType == cyvalix.online.msg.UserType.STUDENT)
             {
                 ViewMgr.Ins.ShowView<StudentClass>();
             }

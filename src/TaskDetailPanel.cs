@@ -199,7 +199,7 @@ public class TaskDetailPanel : View {
         scpPersonBook.Clear ();
         // Returns to the class view that matches the login type; type 1 goes to the student view.
         ClickListener.Get (btn_return).onClick = (go) => {
-            if (Singleton<LoginMgr>.Ins.loginUserType == 1) {
+            if (Singleton<LoginMgr>.Ins.loginUserType == cyvalix.online.msg.UserType.STUDENT) {
                 ViewMgr.Ins.ShowView<StudentOneClass> (classId);
             } else {
                 ViewMgr.Ins.ShowView<TeacherOneClass> (classId);

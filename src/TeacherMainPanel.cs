@@ -31,7 +31,7 @@ public class TeacherMainPanel : View
 		{
 			// User types 2 and 5 are treated as teachers here and in onShow; other types get
 			// TIP_NOT_TEACHER.
-			if (LoginMgr.Ins.loginUserType == 2 || LoginMgr.Ins.loginUserType == 5)
+			if (LoginMgr.Ins.loginUserType == UserType.TEACHER || LoginMgr.Ins.loginUserType == UserType.ADMIN)
 			{
 				ViewMgr.Ins.ShowView<TeacherCreateClassPanel>();
 			}
@@ -44,7 +44,7 @@ public class TeacherMainPanel : View
 		ClickListener.Get(btn_startReview).onClick = delegate(GameObject go)
 		{
 			// The review upload is opened only for type 3, which onShow treats as pending review.
-			if (LoginMgr.Ins.loginUserType == 3)
+			if (LoginMgr.Ins.loginUserType == UserType.TEACHER_IN_REVIEW)
 			{
 				ViewMgr.Ins.ShowView<TeacherUploadImg>();
 			}
@@ -98,7 +98,7 @@ public class TeacherMainPanel : View
 
 		switch (LoginMgr.Ins.loginUserType)
 		{
-			case 3:
+			case UserType.TEACHER_IN_REVIEW:
 				txt_inReview.SetActive(true);
 				btn_startReview.SetActive(true);
 				// Asks the server whether the application was denied; the reply arrives in
@@ -106,8 +106,8 @@ public class TeacherMainPanel : View
 				CIsTeacherApplyDeny cD = new CIsTeacherApplyDeny();
 				Client2Gs.Ins.Send(cD);
 				break;
-			case 2:
-			case 5:
+			case UserType.TEACHER:
+			case UserType.ADMIN:
 				txt_inReview.SetActive(false);
 				btn_startReview.SetActive(false);
 				break;

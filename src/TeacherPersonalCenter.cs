@@ -23,7 +23,7 @@ public class TeacherPersonalCenter : View
             Hide();
         };
         ClickListener.Get(btn_createClass).onClick = (go) => {
-            if (Singleton<LoginMgr>.Ins.loginUserType == 2 || Singleton<LoginMgr>.Ins.loginUserType == 5)
+            if (Singleton<LoginMgr>.Ins.loginUserType == cyvalix.online.msg.UserType.TEACHER || Singleton<LoginMgr>.Ins.loginUserType == cyvalix.online.msg.UserType.ADMIN)
             {
                 ViewMgr.Ins.ShowView<TeacherCreateClassPanel>();
             }
@@ -45,7 +45,7 @@ public class TeacherPersonalCenter : View
 
         ClickListener.Get(btn_mgr).onClick = (go) =>
         {
-            if (Singleton<LoginMgr>.Ins.loginUserType == 5)
+            if (Singleton<LoginMgr>.Ins.loginUserType == cyvalix.online.msg.UserType.ADMIN)
             {
                 ViewMgr.Ins.ShowView<Controller>();
             }
@@ -63,9 +63,9 @@ public class TeacherPersonalCenter : View
 
     protected override void onShow(object param = null, string childView = null)
     {
-        btn_mgr.SetActive(Singleton<LoginMgr>.Ins.loginUserType == 5);
+        btn_mgr.SetActive(Singleton<LoginMgr>.Ins.loginUserType == cyvalix.online.msg.UserType.ADMIN);
         SetLabelText(txt_name, Singleton<LoginMgr>.Ins.name);
-        if (Singleton<LoginMgr>.Ins.loginUserType == 2 || Singleton<LoginMgr>.Ins.loginUserType == 5)
+        if (Singleton<LoginMgr>.Ins.loginUserType == cyvalix.online.msg.UserType.TEACHER || Singleton<LoginMgr>.Ins.loginUserType == cyvalix.online.msg.UserType.ADMIN)
         {
             txt_statusFail.SetActive(false);
             txt_statusSucc.SetActive(true);
