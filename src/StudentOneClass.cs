@@ -22,7 +22,7 @@ public class StudentOneClass : View
     UIScrollPanel taskScroll;
     List<Task> tasks = new List<Task>();
 
-    ClassMgr.TaskComparer taskComparer = new global::ClassMgr.TaskComparer();
+    ClassMgr.TaskComparer taskComparer = new ClassMgr.TaskComparer();
 
     protected override void onInit()
     {
@@ -73,7 +73,7 @@ public class StudentOneClass : View
     void OnSGetClassTask(cyvalix.cls.msg.SGetClassTask msg)
     {
         tasks.Clear();
-        tasks = new global::System.Collections.Generic.List<cyvalix.cls.msg.Task>(msg.taskInfo);
+        tasks = new List<Task>(msg.taskInfo);
         // Sorted with ClassMgr.TaskComparer so the order matches other task lists.
         tasks.Sort(taskComparer);
         scp_task.SetActive(true);
