@@ -597,7 +597,7 @@ public class TaskDetailPanel : View {
             c.m_hasRemain.SetActive (false);
             c.m_finish.SetActive (true);
             SetLabelText (c.txt_correctPersent, string.Format ("{0:0.0}", stuSnail.percent) + "%");
-            SetLabelText (c.txt_useTime, GetTimeStr ((int)(stuSnail.time)));
+            SetLabelText (c.txt_useTime, GetTimeStr (stuSnail.time));
         } else {
             c.m_hasRemain.SetActive (true);
             c.m_finish.SetActive (false);
@@ -735,11 +735,11 @@ public class TaskDetailPanel : View {
     /// </summary>
     public static float GetPercent(cyvalix.cls.msg.ReadStatus readStatus) {
         // Returns 0 when no stage has been played, so callers never divide by an empty set.
-        int maxStageId = readStatus.status.Count;
-        if (maxStageId == 0)
+        int playedStageCount = readStatus.status.Count;
+        if (playedStageCount == 0)
             return 0;
 
-        float getScore = 0;
+        float sumScore = 0;
         int totalScore = 0;
         int stageId = readStatus.currentStageId;
         if (stageId == -1) {
@@ -750,12 +750,12 @@ public class TaskDetailPanel : View {
 
         foreach (var kv in readStatus.status) {
             var stageInfo = kv.Value;
-            getScore += stageInfo.score;
+            sumScore += stageInfo.score;
         }
         // Guards the division when currentStageId is 0 or below -1 even though stages have scores.
         if (totalScore == 0)
             return 0;
-        return getScore * 100.0f / totalScore;
+        return sumScore * 100.0f / totalScore;
     }
 
     /// <summary>
@@ -763,17 +763,17 @@ public class TaskDetailPanel : View {
     /// 40 and 50 give 40.
     /// </summary>
     public static float GetTime(cyvalix.cls.msg.ReadStatus readStatus) {
-        int maxStageId = readStatus.status.Count;
-        if (maxStageId == 0)
+        int playedStageCount = readStatus.status.Count;
+        if (playedStageCount == 0)
             return 0;
         float sumTime = 0;
         foreach (var kv in readStatus.status) {
             var stageInfo = kv.Value;
             sumTime += stageInfo.time;
         }
-        // maxStageId is the count of played stages here, so the division is by entries, not by a
+        // playedStageCount is the count of played stages here, so the division is by entries, not by a
         // stage id.
-        return sumTime / maxStageId;
+        return sumTime / playedStageCount;
     }
 
     /// <summary>
