@@ -345,11 +345,11 @@ public class TeacherClassMgr : View
     void FillTaskScroll(GameObject cell, int index)
     {
         Task oneTask = tasks[index];
-        GTaskMgrCell temp = cell.GetComponent<GTaskMgrCell>();
-        temp.txt_taskName.SetLabelText(oneTask.name);
+        GTaskMgrCell taskCell = cell.GetComponent<GTaskMgrCell>();
+        taskCell.txt_taskName.SetLabelText(oneTask.name);
 
-        temp.m_finishImg.SetActive(oneTask.close);
-        temp.m_ongoingImg.SetActive(!oneTask.close);
+        taskCell.m_finishImg.SetActive(oneTask.close);
+        taskCell.m_ongoingImg.SetActive(!oneTask.close);
 
         // The closure captures this cell's task. Opening it also selects it as the target of the
         // close, delete, rename and describe buttons.
@@ -378,10 +378,10 @@ public class TeacherClassMgr : View
     }
     void FillBook(GameObject go, int index)
     {
-        BookCfg cfg = BookCfg.Get(bookIds[index]);
-        GOneTaskBook temp = go.GetComponent<GOneTaskBook>();
-        temp.m_bookImage.SetBookSprite(cfg.image);
-        temp.m_corner.SetCorner(cfg.id);
+        BookCfg bookCfg = BookCfg.Get(bookIds[index]);
+        GOneTaskBook bookCell = go.GetComponent<GOneTaskBook>();
+        bookCell.m_bookImage.SetBookSprite(bookCfg.image);
+        bookCell.m_corner.SetCorner(bookCfg.id);
  
     }
     void FillStudentScroll(GameObject cell, int index)
