@@ -783,6 +783,4 @@ ViewMgr.Ins.addView(this);
     private GTaskMgrCell m_cell_1;
     private GOneTaskBook m_cell_2;
     #endregion
-
-    private static Dictionary<string, int> hz;
 }
