@@ -61,8 +61,7 @@ public class StudentTask : View
     {
         View.SetCheckbox(btn_ongoingTasks, true);
         View.SetCheckbox(btn_closedTasks, false);
-        Selectable selec = txt_ongoing.GetComponent<Selectable>();
-        selec.Select();
+        txt_ongoing.GetComponent<Selectable>().Select();
         onGoingTasks = Singleton<StageMgr>.Ins.GetReadTask(true);
         closedTasks = Singleton<StageMgr>.Ins.GetReadTask(false);
         ShowBookStatus(false);
@@ -82,9 +81,9 @@ public class StudentTask : View
     /// Sets which list FillCell reads; it must be assigned before Reset, because Reset calls
     /// FillCell right away.
     /// </summary>
-    void ShowBookStatus(bool flag)
+    void ShowBookStatus(bool closed)
     {
-        showClosed = flag;
+        showClosed = closed;
         if (showClosed)
         {
             // Only the hint for the current tab can be visible, and only when its list is empty.
@@ -127,7 +126,6 @@ public class StudentTask : View
         {
             g.m_ongoing.SetActive(true);
             g.m_closed.SetActive(false);
-            int retrySnail = Singleton<BookMgr>.Ins.GetBookSnail(bookCfg.id);
             // The number shown is the remaining count from StageMgr for this book.
             View.SetLabelText(g.txt_snailNum, Singleton<StageMgr>.Ins.GetRemainSnail(bookCfg.id).ToString());
         }
