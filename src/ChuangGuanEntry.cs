@@ -224,7 +224,6 @@ public class ChuangGuanEntry : View
         GEntryBookTop geBookList = go.GetComponent<GEntryBookTop>();
 
         int startIndex = index * 3;
-        int endIndex = startIndex + 3;
 
         for (int i = 0; i < 3; i++)
         {
@@ -242,9 +241,7 @@ public class ChuangGuanEntry : View
                 SetBookSprite( geBook.m_bookImage, bookCfg.image);
                 SetLabelText(geBook.txt_auther, bookCfg.auther);
                 SetLabelText(geBook.txt_name, bookCfg.name);
-                Text text1 = geBook.txt_name.GetComponent<Text>();
-                float txtHeigh = text1.preferredHeight;
-                float height = txtHeigh;
+                float height = geBook.txt_name.GetComponent<Text>().preferredHeight;
                 Vector3 pos = geBook.txt_name.GetComponent<RectTransform>().anchoredPosition3D;
                 geBook.txt_auther.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(pos.x, pos.y - height, pos.z);
                 
