@@ -6,7 +6,7 @@ public class BookMgr : Singleton<BookMgr>
 {
     private Dictionary<int, int> stageId2BookId = new Dictionary<int, int>();
     private Dictionary<int, List<cfg.BookCfg>> mDicGrade2Books =new Dictionary<int, List<cfg.BookCfg>>();
-    private List<cfg.BookCfg> eduBookIds = new List<BookCfg>();
+    private List<cfg.BookCfg> eduBooks = new List<BookCfg>();
 
     /// <summary>
     /// Rebuilds all three lookups from BookCfg, so calling it again replaces earlier data instead
@@ -16,7 +16,7 @@ public class BookMgr : Singleton<BookMgr>
     {
         stageId2BookId.Clear();
         mDicGrade2Books.Clear();
-        eduBookIds.Clear();
+        eduBooks.Clear();
         foreach (cfg.BookCfg bc in cfg.BookCfg.GetAll().Values)
         {
             foreach (int stageId in bc.stageIds)
@@ -28,7 +28,7 @@ public class BookMgr : Singleton<BookMgr>
             if (bc.type.Equals("教育"))
             {
                 
-                eduBookIds.Add(bc);
+                eduBooks.Add(bc);
             }
             // Only the first non-empty recommandList entry counts. The break stops the scan there,
             // whether or not that entry parses as a grade.
@@ -41,17 +41,17 @@ public class BookMgr : Singleton<BookMgr>
                     // entries are not tried.
                     if (int.TryParse(bc.recommandList[i], out grade))
                     {
-                        List<BookCfg> bookIds = null;
+                        List<BookCfg> books = null;
                         if (mDicGrade2Books.ContainsKey(grade))
                         {
-                            bookIds = mDicGrade2Books[grade];
+                            books = mDicGrade2Books[grade];
                         }
                         else
                         {
-                            bookIds = new List<BookCfg>();
-                            mDicGrade2Books[grade] = bookIds;
+                            books = new List<BookCfg>();
+                            mDicGrade2Books[grade] = books;
                         }
-                        bookIds.Add(bc);
+                        books.Add(bc);
 
                     }
                     break;
@@ -109,9 +109,9 @@ public class BookMgr : Singleton<BookMgr>
     /// <summary>
     /// Returns a copy, so callers can sort or edit it without changing the cached list.
     /// </summary>
-    public List<BookCfg> GetEduBookIds()
+    public List<BookCfg> GetEduBooks()
     {
-        return new List<BookCfg>(eduBookIds);
+        return new List<BookCfg>(eduBooks);
     }
 
 

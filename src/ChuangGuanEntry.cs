@@ -196,7 +196,7 @@ public class ChuangGuanEntry : View
         grade = index;
         if (grade == 10)
         {
-            bookCfgs = BookMgr.Ins.GetEduBookIds();
+            bookCfgs = BookMgr.Ins.GetEduBooks();
         }
         else
         {
