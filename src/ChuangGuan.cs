@@ -280,9 +280,9 @@ public class ChuangGuan : View
         
         if (questionId2AnswerIndex.ContainsKey(currentQuestionId))
         {
-            int index1 = questionId2AnswerIndex[currentQuestionId];
-            SetCheckbox(m_select1, index1 == 1);
-            SetCheckbox(m_select2, index1 != 1);
+            int answerIndex = questionId2AnswerIndex[currentQuestionId];
+            SetCheckbox(m_select1, answerIndex == 1);
+            SetCheckbox(m_select2, answerIndex != 1);
             
             btn_next.SetActive(true);
             btn_nextDisable.SetActive(false);
