@@ -304,23 +304,23 @@ public class TeacherGetTask : View
 		{
 			// The book comes from the context attached to the button, matching the book rendered
 			// into this cell.
-			BookCfg book2 = UIContext.Get(go) as BookCfg;
+			BookCfg shownBook = UIContext.Get(go) as BookCfg;
 	
 			ActivePanel(m_bookInfo);
-			curBookId = book2.id;
-			View.SetLabelText(txt_topBookName, book2.name);
-			View.SetBookSprite(m_bookImage, book2.image);
-			View.SetCorner(m_corner, book2.id);
-			View.SetLabelText(txt_bookName, book2.name);
-			View.SetLabelText(txt_auther, book2.auther.Trim());
-			// book2.number is shown with one decimal and a 万 suffix, e.g. 12.34 shows as "12.3万".
-			View.SetLabelText(txt_bookFontCount, string.Format("{0:0.0}", book2.number) + "万");
-			View.SetLabelText(txt_bookFactory, book2.factory);
-			View.SetLabelText(txt_bookSimpleInfo, book2.info);
-			View.SetLabelText(txt_recommendReason, book2.recommendReason);
+			curBookId = shownBook.id;
+			View.SetLabelText(txt_topBookName, shownBook.name);
+			View.SetBookSprite(m_bookImage, shownBook.image);
+			View.SetCorner(m_corner, shownBook.id);
+			View.SetLabelText(txt_bookName, shownBook.name);
+			View.SetLabelText(txt_auther, shownBook.auther.Trim());
+			// shownBook.number is shown with one decimal and a 万 suffix, e.g. 12.34 shows as "12.3万".
+			View.SetLabelText(txt_bookFontCount, string.Format("{0:0.0}", shownBook.number) + "万");
+			View.SetLabelText(txt_bookFactory, shownBook.factory);
+			View.SetLabelText(txt_bookSimpleInfo, shownBook.info);
+			View.SetLabelText(txt_recommendReason, shownBook.recommendReason);
 
-			View.SetLabelText(txt_bookHide, book2.info);
-			View.SetLabelText(txt_recommendHide, book2.recommendReason);
+			View.SetLabelText(txt_bookHide, shownBook.info);
+			View.SetLabelText(txt_recommendHide, shownBook.recommendReason);
 			// Hidden copies of the text are used only to measure preferredHeight, which sizes the
 			// scroll content to fit the full text.
 			txt_bookHide.SetActive(false);
