@@ -152,8 +152,7 @@ public class TeacherGetTask : View
 			Client2Gs.Ins.Send(cCreateTask, typeof(SCreateTask));
 		};
 
-		InputField inputField = inp_taskInfo.GetComponent<InputField>();
-		inputField.onValueChanged.AddListener(OnValueChange);
+		inp_taskInfo.GetComponent<InputField>().onValueChanged.AddListener(OnValueChange);
 
 
 		scpBook = scp_book.GetComponent<UIScrollPanel>();
