@@ -167,7 +167,7 @@ public class TeacherMainPanel : View
 	{
 		GClassCell gCell = cell.GetComponent<GClassCell>();
 		Class c = classMgr.classList[index];
-		gCell.m_redPoint.SetActive(c.appliers.Count > 0 ? true : false);
+		gCell.m_redPoint.SetActive(c.appliers.Count > 0);
 	}
 
 	void FillClassScroll(GameObject cell, int index)
@@ -190,7 +190,7 @@ public class TeacherMainPanel : View
 		View.SetLabelText(gCell.txt_classId, c.classId);
 		View.SetLabelText(gCell.txt_snailCount, c.snail.ToString());
 
-		gCell.m_redPoint.SetActive(c.appliers.Count > 0 ? true : false);
+		gCell.m_redPoint.SetActive(c.appliers.Count > 0);
 
 		if (c.readTasks.Count == 0)
 		{
