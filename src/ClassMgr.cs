@@ -24,7 +24,7 @@ public class ClassMgr : Singleton<ClassMgr>
     public void Init()
     {
         cyvalix.cls.msg.SAllClass.handler += OnSAllClass;
-        cyvalix.cls.msg.SCreateClass.handler += OnScreateClass;
+        cyvalix.cls.msg.SCreateClass.handler += OnSCreateClass;
         cyvalix.cls.msg.SChangeClassInfo.handler += OnSChangeClassInfo;
         cyvalix.cls.msg.SProveJoinClass.handler += OnSProveJoinClass;
         cyvalix.cls.msg.SDenyJoinClass.handler += OnSDenyJoinClass;
@@ -278,7 +278,7 @@ public class ClassMgr : Singleton<ClassMgr>
         }
     }
 
-    void OnScreateClass(cyvalix.cls.msg.SCreateClass msg)
+    void OnSCreateClass(cyvalix.cls.msg.SCreateClass msg)
     {
         if (msg.success)
         {
