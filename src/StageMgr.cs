@@ -244,7 +244,6 @@ public class StageMgr : Singleton<StageMgr>
         }
 
         int bookId = BookMgr.Ins.GetBookIdByStageId(stageId);
-        cfg.BookCfg book = cfg.BookCfg.Get(bookId);
         int stageIndex = BookMgr.Ins.GetStageIndex(stageId);
         if (sAllReadTaskStatus.statusInfo.ContainsKey(bookId))
         {
@@ -275,7 +274,6 @@ public class StageMgr : Singleton<StageMgr>
     public StageInfo GetStageInfo(int stageId)
     {
         int bookId = BookMgr.Ins.GetBookIdByStageId(stageId);
-        cfg.BookCfg book = cfg.BookCfg.Get(bookId);
         if (sAllReadTaskStatus.statusInfo.ContainsKey(bookId))
         {
             ReadStatus bookStatus = sAllReadTaskStatus.statusInfo[bookId];
