@@ -114,31 +114,31 @@ public class ImageMirror : MaskableGraphic
 		float xr = v.z;
 		// xm and ym are the mirror axes. For xl = -50 and xr = 50, xm = 0.
 		float xm = .5f*(xl+xr);
-		float yl = v.w;
+		float yt = v.w;
 		float yb = v.y;
-		float ym = .5f*(yl+yb);
+		float ym = .5f*(yt+yb);
 
-
-		float vr;
-		// The four inner lines all take the source side's border, on both sides of the axis,
-		// because the mirrored side shows that same border. With Left, xl = 0, xr = 200 and
-		// border.x = 20, vr = 20 and vl = 180.
-		if (mSourcePosition == eSourcePosition.Right || mSourcePosition == eSourcePosition.BottomRight || mSourcePosition == eSourcePosition.TopRight)
-			vr = xl + overrideSprite.border.z;
-		else
-			vr = xl + overrideSprite.border.x;
 
 		float vl;
+		// The four inner lines all take the source side's border, on both sides of the axis,
+		// because the mirrored side shows that same border. With Left, xl = 0, xr = 200 and
+		// border.x = 20, vl = 20 and vr = 180.
+		if (mSourcePosition == eSourcePosition.Right || mSourcePosition == eSourcePosition.BottomRight || mSourcePosition == eSourcePosition.TopRight)
+			vl = xl + overrideSprite.border.z;
+		else
+			vl = xl + overrideSprite.border.x;
+
+		float vr;
 		if (mSourcePosition == eSourcePosition.Left || mSourcePosition == eSourcePosition.TopLeft || mSourcePosition == eSourcePosition.BottomLeft)
-			vl = xr-overrideSprite.border.x;
+			vr = xr-overrideSprite.border.x;
 		else 
-			vl = xr-overrideSprite.border.z;
+			vr = xr-overrideSprite.border.z;
 
 		float vt;
 		if (mSourcePosition == eSourcePosition.Bottom || mSourcePosition == eSourcePosition.BottomLeft || mSourcePosition == eSourcePosition.BottomRight)
-			vt = yl-overrideSprite.border.y;
+			vt = yt-overrideSprite.border.y;
 		else
-			vt = yl-overrideSprite.border.w;
+			vt = yt-overrideSprite.border.w;
 
 		float vb;
 		if (mSourcePosition == eSourcePosition.Top || mSourcePosition == eSourcePosition.TopLeft || mSourcePosition == eSourcePosition.TopRight)
@@ -148,16 +148,16 @@ public class ImageMirror : MaskableGraphic
 
 		float ufs = 1.0f / mainTexture.width;
 		float vfs = 1.0f / mainTexture.height;
-		// GetOuterUV returns (xMin, yMin, xMax, yMax). So uvxr is the left u, uvyb the right u,
-		// uvb the bottom v and uvl the top v.
-		float uvxr = uv.x;
-		float uvyb = uv.z;
+		// GetOuterUV returns (xMin, yMin, xMax, yMax). So uvl is the left u, uvr the right u,
+		// uvb the bottom v and uvt the top v.
+		float uvl = uv.x;
+		float uvr = uv.z;
 		float uvb = uv.y;
-		float uvl = uv.w;
-		// GetInnerUV uses the same layout: iuvr is the inner left u, iuvl the inner right u, iuvb
+		float uvt = uv.w;
+		// GetInnerUV uses the same layout: iuvl is the inner left u, iuvr the inner right u, iuvb
 		// the inner bottom v and iuvt the inner top v.
-		float iuvr = iv.x;
-		float iuvl = iv.z;
+		float iuvl = iv.x;
+		float iuvr = iv.z;
 		float iuvb = iv.y;
 		float iuvt = iv.w;
 
@@ -166,118 +166,118 @@ public class ImageMirror : MaskableGraphic
 		case eSourcePosition.Left:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,xm,0,yb,vb,vt,yl,uvxr,iuvr,iuvl,0,uvb,iuvb,iuvt,uvl,overrideSprite.border.x != 0,  false,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
-				drawSliced(vh,0,xm,vl,xr,yb,vb,vt,yl,0,iuvl,iuvr,uvxr,uvb,iuvb,iuvt,uvl,false,overrideSprite.border.x != 0,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
+				drawSliced(vh,xl,vl,xm,0,yb,vb,vt,yt,uvl,iuvl,iuvr,0,uvb,iuvb,iuvt,uvt,overrideSprite.border.x != 0,  false,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
+				drawSliced(vh,0,xm,vr,xr,yb,vb,vt,yt,0,iuvr,iuvl,uvl,uvb,iuvb,iuvt,uvt,false,overrideSprite.border.x != 0,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
 			}
 			else
 			{
 				// The left half maps u from the outer left edge to the inner right border line.
 				// The right half runs the same two values backwards, so both halves meet at xm on
 				// the same texel column and the right half shows a flipped copy.
-				drawRect(vh,xl,xm,yb,yl,uvxr,iuvl,uvb,uvl,color32);
-				drawRect(vh,xm,xr,yb,yl,iuvl,uvxr,uvb,uvl,color32);
+				drawRect(vh,xl,xm,yb,yt,uvl,iuvr,uvb,uvt,color32);
+				drawRect(vh,xm,xr,yb,yt,iuvr,uvl,uvb,uvt,color32);
 			}
 			break;
 		case eSourcePosition.Right:
 			if (isSliced)
 			{
-				drawSliced(vh,0,xm,vl,xr,yb,vb,vt,yl,0,iuvr,iuvl,uvyb,uvb,iuvb,iuvt,uvl,false,overrideSprite.border.z != 0,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
-				drawSliced(vh,xl,vr,xm,0,yb,vb,vt,yl,uvyb,iuvl,iuvr,0,uvb,iuvb,iuvt,uvl,overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
+				drawSliced(vh,0,xm,vr,xr,yb,vb,vt,yt,0,iuvl,iuvr,uvr,uvb,iuvb,iuvt,uvt,false,overrideSprite.border.z != 0,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
+				drawSliced(vh,xl,vl,xm,0,yb,vb,vt,yt,uvr,iuvr,iuvl,0,uvb,iuvb,iuvt,uvt,overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0,  overrideSprite.border.w != 0, color32);
 			}
 			else
 			{
-				drawRect(vh,xm, xr,yb,yl,iuvr,uvyb,uvb,uvl,color32);
-				drawRect(vh,xl,xm,yb,yl,uvyb,iuvr,uvb,uvl,color32);
+				drawRect(vh,xm, xr,yb,yt,iuvl,uvr,uvb,uvt,color32);
+				drawRect(vh,xl,xm,yb,yt,uvr,iuvl,uvb,uvt,color32);
 			}
 			break;
 		case eSourcePosition.Bottom:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,vl,xr,yb,vb,ym,0,uvxr,iuvr,iuvl,uvyb,uvb,iuvb,iuvt,0,   overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  overrideSprite.border.y != 0,  false, color32);
-				drawSliced(vh,xl,vr,vl,xr,0,ym,vt,yl,uvxr,iuvr,iuvl,uvyb,0,iuvt,iuvb,uvb,   overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0, color32);
+				drawSliced(vh,xl,vl,vr,xr,yb,vb,ym,0,uvl,iuvl,iuvr,uvr,uvb,iuvb,iuvt,0,   overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  overrideSprite.border.y != 0,  false, color32);
+				drawSliced(vh,xl,vl,vr,xr,0,ym,vt,yt,uvl,iuvl,iuvr,uvr,0,iuvt,iuvb,uvb,   overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0, color32);
 			}
 			else
 			{
-				drawRect(vh,xl,xr,yb,ym,uvxr,uvyb,uvb,iuvt,color32);
-				drawRect(vh,xl,xr,ym,yl,uvxr,uvyb,iuvt,uvb,color32);
+				drawRect(vh,xl,xr,yb,ym,uvl,uvr,uvb,iuvt,color32);
+				drawRect(vh,xl,xr,ym,yt,uvl,uvr,iuvt,uvb,color32);
 			}
 			break;
 		case eSourcePosition.Top:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,vl,xr,0,ym,vt,yl,uvxr,iuvr,iuvl,uvyb,0,iuvb,iuvt,uvl,   overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  false,  overrideSprite.border.w != 0, color32);
-				drawSliced(vh,xl,vr,vl,xr,yb,vb,ym,0,uvxr,iuvr,iuvl,uvyb,uvl,iuvt,iuvb,0, overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  overrideSprite.border.w != 0,  false, color32);
+				drawSliced(vh,xl,vl,vr,xr,0,ym,vt,yt,uvl,iuvl,iuvr,uvr,0,iuvb,iuvt,uvt,   overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  false,  overrideSprite.border.w != 0, color32);
+				drawSliced(vh,xl,vl,vr,xr,yb,vb,ym,0,uvl,iuvl,iuvr,uvr,uvt,iuvt,iuvb,0, overrideSprite.border.x != 0,  overrideSprite.border.z != 0,  overrideSprite.border.w != 0,  false, color32);
 			}
 			else
 			{
-				drawRect(vh,xl,xr,ym,yl,uvxr,uvyb,iuvb,uvl,color32);
-				drawRect(vh,xl,xr,yb,ym,uvxr,uvyb,uvl,iuvb,color32);
+				drawRect(vh,xl,xr,ym,yt,uvl,uvr,iuvb,uvt,color32);
+				drawRect(vh,xl,xr,yb,ym,uvl,uvr,uvt,iuvb,color32);
 			}
 			break;
 
 		case eSourcePosition.BottomLeft:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvxr,iuvr,iuvl,0,uvb,iuvb,iuvt,0,   overrideSprite.border.x != 0,  false,  overrideSprite.border.y != 0,  false, color32);
-				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvl,iuvr,uvxr,uvb,iuvb,iuvt,0,   false,overrideSprite.border.x != 0,  overrideSprite.border.y != 0,  false, color32);
-				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvxr,iuvr,iuvl,0,0,iuvt,iuvb,uvb,       overrideSprite.border.x != 0,  false,  false,  overrideSprite.border.y != 0, color32);
-				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvl,iuvr,uvxr,0,iuvt,iuvb,uvb,         false,overrideSprite.border.x != 0,  false,  overrideSprite.border.y != 0, color32);
+				drawSliced(vh,xl,vl,xm,0,yb,vb,ym,0,uvl,iuvl,iuvr,0,uvb,iuvb,iuvt,0,   overrideSprite.border.x != 0,  false,  overrideSprite.border.y != 0,  false, color32);
+				drawSliced(vh,0,xm,vr,xr,yb,vb,ym,0,0,iuvr,iuvl,uvl,uvb,iuvb,iuvt,0,   false,overrideSprite.border.x != 0,  overrideSprite.border.y != 0,  false, color32);
+				drawSliced(vh,xl,vl,xm,0,0,ym,vt,yt,uvl,iuvl,iuvr,0,0,iuvt,iuvb,uvb,       overrideSprite.border.x != 0,  false,  false,  overrideSprite.border.y != 0, color32);
+				drawSliced(vh,0,xm,vr,xr,0,ym,vt,yt,0,iuvr,iuvl,uvl,0,iuvt,iuvb,uvb,         false,overrideSprite.border.x != 0,  false,  overrideSprite.border.y != 0, color32);
 			}
 			else
 			{
-				drawRect(vh,xl,xm,yb,ym,uvxr,iuvl,uvb,iuvt,color32);
-				drawRect(vh,xm,xr,yb,ym,iuvl,uvxr,uvb,iuvt,color32);
-				drawRect(vh,xl,xm,ym,yl,uvxr,iuvl,iuvt,uvb,color32);
-				drawRect(vh,xm,xr,ym,yl,iuvl,uvxr,iuvt,uvb,color32);
+				drawRect(vh,xl,xm,yb,ym,uvl,iuvr,uvb,iuvt,color32);
+				drawRect(vh,xm,xr,yb,ym,iuvr,uvl,uvb,iuvt,color32);
+				drawRect(vh,xl,xm,ym,yt,uvl,iuvr,iuvt,uvb,color32);
+				drawRect(vh,xm,xr,ym,yt,iuvr,uvl,iuvt,uvb,color32);
 			}
 			break;
 		case eSourcePosition.BottomRight:
 			if (isSliced)
 			{
-				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvr,iuvl,uvyb,uvb,iuvb,iuvt,0,              false,overrideSprite.border.z != 0,  overrideSprite.border.y != 0,  false, color32);
-				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvyb,iuvl,iuvr,0,uvb,iuvb,iuvt,0,              overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0,  false, color32);
-				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvr,iuvl,uvyb,0,iuvt,iuvb,uvb,                   false,overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0, color32);
-				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvyb,iuvl,iuvr,0,0,iuvt,iuvb,uvb,                   overrideSprite.border.z != 0,  false,  false, overrideSprite.border.y != 0, color32);
+				drawSliced(vh,0,xm,vr,xr,yb,vb,ym,0,0,iuvl,iuvr,uvr,uvb,iuvb,iuvt,0,              false,overrideSprite.border.z != 0,  overrideSprite.border.y != 0,  false, color32);
+				drawSliced(vh,xl,vl,xm,0,yb,vb,ym,0,uvr,iuvr,iuvl,0,uvb,iuvb,iuvt,0,              overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0,  false, color32);
+				drawSliced(vh,0,xm,vr,xr,0,ym,vt,yt,0,iuvl,iuvr,uvr,0,iuvt,iuvb,uvb,                   false,overrideSprite.border.z != 0,  false,  overrideSprite.border.y != 0, color32);
+				drawSliced(vh,xl,vl,xm,0,0,ym,vt,yt,uvr,iuvr,iuvl,0,0,iuvt,iuvb,uvb,                   overrideSprite.border.z != 0,  false,  false, overrideSprite.border.y != 0, color32);
 			}
 			else
 			{
-				drawRect(vh,xm,xr,yb,ym,iuvr,uvyb,uvb,iuvt,color32);
-				drawRect(vh,xl,xm,yb,ym,uvyb,iuvr,uvb,iuvt,color32);
-				drawRect(vh,xm, xr, ym, yl, iuvr,uvyb, iuvt, uvb,color32);
-				drawRect(vh,xl,xm,ym,yl,uvyb,iuvr,iuvt,uvb,color32);
+				drawRect(vh,xm,xr,yb,ym,iuvl,uvr,uvb,iuvt,color32);
+				drawRect(vh,xl,xm,yb,ym,uvr,iuvl,uvb,iuvt,color32);
+				drawRect(vh,xm, xr, ym, yt, iuvl,uvr, iuvt, uvb,color32);
+				drawRect(vh,xl,xm,ym,yt,uvr,iuvl,iuvt,uvb,color32);
 			}
 			break;
 
 		case eSourcePosition.TopLeft:
 			if (isSliced)
 			{
-				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvxr,iuvr,iuvl,0,0,iuvb,iuvt,uvl,                   overrideSprite.border.x != 0,              false,                             false,                         overrideSprite.border.w != 0, color32);
-				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvl,iuvr,uvxr,0,iuvb,iuvt,uvl,                   false,                               overrideSprite.border.x != 0,              false,                         overrideSprite.border.w != 0, color32);
-				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvxr,iuvr,iuvl,0,uvl,iuvt,iuvb,0,              overrideSprite.border.x != 0,              false,                         overrideSprite.border.w != 0,  false, color32);
-				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvl,iuvr,uvxr,uvl,iuvt,iuvb,0,              false,                               overrideSprite.border.x != 0,    overrideSprite.border.w != 0,  false, color32);
+				drawSliced(vh,xl,vl,xm,0,0,ym,vt,yt,uvl,iuvl,iuvr,0,0,iuvb,iuvt,uvt,                   overrideSprite.border.x != 0,              false,                             false,                         overrideSprite.border.w != 0, color32);
+				drawSliced(vh,0,xm,vr,xr,0,ym,vt,yt,0,iuvr,iuvl,uvl,0,iuvb,iuvt,uvt,                   false,                               overrideSprite.border.x != 0,              false,                         overrideSprite.border.w != 0, color32);
+				drawSliced(vh,xl,vl,xm,0,yb,vb,ym,0,uvl,iuvl,iuvr,0,uvt,iuvt,iuvb,0,              overrideSprite.border.x != 0,              false,                         overrideSprite.border.w != 0,  false, color32);
+				drawSliced(vh,0,xm,vr,xr,yb,vb,ym,0,0,iuvr,iuvl,uvl,uvt,iuvt,iuvb,0,              false,                               overrideSprite.border.x != 0,    overrideSprite.border.w != 0,  false, color32);
 			}
 			else
 			{
-				drawRect(vh,xl,xm,ym,yl,uvxr,iuvl,iuvb,uvl,color32);
-				drawRect(vh,xm,xr,ym,yl,iuvl,uvxr,iuvb,uvl,color32);
-				drawRect(vh,xl,xm,yb,ym,uvxr,iuvl,uvl,iuvb,color32);
-				drawRect(vh,xm,xr,yb,ym,iuvl,uvxr,uvl,iuvb,color32);
+				drawRect(vh,xl,xm,ym,yt,uvl,iuvr,iuvb,uvt,color32);
+				drawRect(vh,xm,xr,ym,yt,iuvr,uvl,iuvb,uvt,color32);
+				drawRect(vh,xl,xm,yb,ym,uvl,iuvr,uvt,iuvb,color32);
+				drawRect(vh,xm,xr,yb,ym,iuvr,uvl,uvt,iuvb,color32);
 			}
 			break;
 		case eSourcePosition.TopRight:
 			if (isSliced)
 			{
-				drawSliced(vh,0,xm,vl,xr,0,ym,vt,yl,0,iuvr,iuvl,uvyb,0,iuvb,iuvt,uvl,                     false,              overrideSprite.border.z != 0,              false,                         overrideSprite.border.w != 0, color32);
-				drawSliced(vh,xl,vr,xm,0,0,ym,vt,yl,uvyb,iuvl,iuvr,0,0,iuvb,iuvt,uvl,                     overrideSprite.border.z != 0,              false,                               false,                   overrideSprite.border.w != 0, color32);
-				drawSliced(vh,0,xm,vl,xr,yb,vb,ym,0,0,iuvr,iuvl,uvyb,uvl,iuvt,iuvb,0,                 false,            overrideSprite.border.z != 0,               overrideSprite.border.w != 0,   false, color32);
-				drawSliced(vh,xl,vr,xm,0,yb,vb,ym,0,uvyb,iuvl,iuvr,0,uvl,iuvt,iuvb,0,                 overrideSprite.border.z != 0,              false,                              overrideSprite.border.w != 0,  false, color32);
+				drawSliced(vh,0,xm,vr,xr,0,ym,vt,yt,0,iuvl,iuvr,uvr,0,iuvb,iuvt,uvt,                     false,              overrideSprite.border.z != 0,              false,                         overrideSprite.border.w != 0, color32);
+				drawSliced(vh,xl,vl,xm,0,0,ym,vt,yt,uvr,iuvr,iuvl,0,0,iuvb,iuvt,uvt,                     overrideSprite.border.z != 0,              false,                               false,                   overrideSprite.border.w != 0, color32);
+				drawSliced(vh,0,xm,vr,xr,yb,vb,ym,0,0,iuvl,iuvr,uvr,uvt,iuvt,iuvb,0,                 false,            overrideSprite.border.z != 0,               overrideSprite.border.w != 0,   false, color32);
+				drawSliced(vh,xl,vl,xm,0,yb,vb,ym,0,uvr,iuvr,iuvl,0,uvt,iuvt,iuvb,0,                 overrideSprite.border.z != 0,              false,                              overrideSprite.border.w != 0,  false, color32);
 			}
 			else
 			{
-				drawRect(vh,xm,xr,ym,yl,iuvr,uvyb,iuvb,uvl,color32);
-				drawRect(vh,xl,xm,ym,yl,uvyb,iuvr,iuvb,uvl,color32);
-				drawRect(vh,xm,xr,yb,ym,iuvr,uvyb,uvl,iuvb,color32);
-				drawRect(vh,xl,xm,yb,ym,uvyb,iuvr,uvl,iuvb,color32);
+				drawRect(vh,xm,xr,ym,yt,iuvl,uvr,iuvb,uvt,color32);
+				drawRect(vh,xl,xm,ym,yt,uvr,iuvl,iuvb,uvt,color32);
+				drawRect(vh,xm,xr,yb,ym,iuvl,uvr,uvt,iuvb,color32);
+				drawRect(vh,xl,xm,yb,ym,uvr,iuvl,uvt,iuvb,color32);
 			}
 			break;
 
