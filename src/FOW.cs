@@ -485,15 +485,15 @@ public sealed class FOW : MonoBehaviour
 
                     // Nine hidden cells average to 255. One visible cell among them gives 2040 / 9
                     // = 226, truncated.
-                    int sum = (int)(c.r);
-                    sum += (int)(mBuffer[left + o].r);
-                    sum += (int)(mBuffer[right + o].r);
-                    sum += (int)(mBuffer[col + up].r);
-                    sum += (int)(mBuffer[col + down].r);
-                    sum += (int)(mBuffer[left + up].r);
-                    sum += (int)(mBuffer[right + up].r);
-                    sum += (int)(mBuffer[left + down].r);
-                    sum += (int)(mBuffer[right + down].r);
+                    int sum = c.r;
+                    sum += mBuffer[left + o].r;
+                    sum += mBuffer[right + o].r;
+                    sum += mBuffer[col + up].r;
+                    sum += mBuffer[col + down].r;
+                    sum += mBuffer[left + up].r;
+                    sum += mBuffer[right + up].r;
+                    sum += mBuffer[left + down].r;
+                    sum += mBuffer[right + down].r;
                     c.b = (byte)(sum / 9);
                     mBuffer[g] = c;
                 }
@@ -537,15 +537,15 @@ public sealed class FOW : MonoBehaviour
                     int g = col + o;
                     Color32 c = mBuffer[g];
 
-                    int sum = (int)(c.r);
-                    sum += (int)(mBuffer[left + o].r);
-                    sum += (int)(mBuffer[right + o].r);
-                    sum += (int)(mBuffer[col + up].r);
-                    sum += (int)(mBuffer[col + down].r);
-                    sum += (int)(mBuffer[left + up].r);
-                    sum += (int)(mBuffer[right + up].r);
-                    sum += (int)(mBuffer[left + down].r);
-                    sum += (int)(mBuffer[right + down].r);
+                    int sum = c.r;
+                    sum += mBuffer[left + o].r;
+                    sum += mBuffer[right + o].r;
+                    sum += mBuffer[col + up].r;
+                    sum += mBuffer[col + down].r;
+                    sum += mBuffer[left + up].r;
+                    sum += mBuffer[right + up].r;
+                    sum += mBuffer[left + down].r;
+                    sum += mBuffer[right + down].r;
                     c.g = (byte)(sum / 9);
                     mBuffer[g] = c;
                 }
@@ -654,8 +654,8 @@ public sealed class FOW : MonoBehaviour
         heightsRow = Mathf.CeilToInt(HeightMap.Ins.rect.height / GridSize);
         heightsCol = Mathf.CeilToInt(HeightMap.Ins.rect.width / GridSize);
         heights = new float[heightsRow * heightsCol];
-        LayerMask navMeshLayer = (LayerMask)(1 << LayerMask.NameToLayer("DOTA3_NAVMESH"));
-        LayerMask defaultLayer = (LayerMask)(1 << LayerMask.NameToLayer("Default"));
+        LayerMask navMeshLayer = 1 << LayerMask.NameToLayer("DOTA3_NAVMESH");
+        LayerMask defaultLayer = 1 << LayerMask.NameToLayer("Default");
         for(int row = 0; row < heightsRow; ++row)
         {
             for(int col = 0; col < heightsCol; ++col)
