@@ -405,7 +405,7 @@ public sealed class FOW : MonoBehaviour
 
         // 已经可见的格子跳过，防止重复计算
         
-        Vector2 temp = Vector2.zero;
+        Vector2 cellCenter = Vector2.zero;
         for (int row = down; row <= up; ++row)
         {
             int m = row * mapXGridNum;
@@ -419,9 +419,9 @@ public sealed class FOW : MonoBehaviour
                 }
 
                 // Measure from the cell center.
-                temp.x = (col + 0.5f) * GridSize;
-                temp.y = (row + 0.5f) * GridSize;
-                if ((temp - pos).sqrMagnitude > rov)
+                cellCenter.x = (col + 0.5f) * GridSize;
+                cellCenter.y = (row + 0.5f) * GridSize;
+                if ((cellCenter - pos).sqrMagnitude > rov)
                 {
                     continue;
                 }
@@ -480,8 +480,8 @@ public sealed class FOW : MonoBehaviour
                         right = col;
                     }
 
-                    int g = col + o;
-                    Color32 c = mBuffer[g];
+                    int i = col + o;
+                    Color32 c = mBuffer[i];
 
                     // Nine hidden cells average to 255. One visible cell among them gives 2040 / 9
                     // = 226, truncated.
@@ -495,7 +495,7 @@ public sealed class FOW : MonoBehaviour
                     sum += mBuffer[left + down].r;
                     sum += mBuffer[right + down].r;
                     c.b = (byte)(sum / 9);
-                    mBuffer[g] = c;
+                    mBuffer[i] = c;
                 }
             }
         }
@@ -534,8 +534,8 @@ public sealed class FOW : MonoBehaviour
                         right = col;
                     }
 
-                    int g = col + o;
-                    Color32 c = mBuffer[g];
+                    int i = col + o;
+                    Color32 c = mBuffer[i];
 
                     int sum = c.r;
                     sum += mBuffer[left + o].r;
@@ -547,7 +547,7 @@ public sealed class FOW : MonoBehaviour
                     sum += mBuffer[left + down].r;
                     sum += mBuffer[right + down].r;
                     c.g = (byte)(sum / 9);
-                    mBuffer[g] = c;
+                    mBuffer[i] = c;
                 }
             }
         }
