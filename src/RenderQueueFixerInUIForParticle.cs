@@ -29,12 +29,12 @@ public class RenderQueueFixerInUIForParticle : MonoBehaviour
 
     public void StartSetting()
     {
-        var godependenceUI = GameConst.FindInParents<Canvas>(this.gameObject);
+        var parentCanvas = GameConst.FindInParents<Canvas>(this.gameObject);
 
         // Without a parent Canvas, nothing is changed.
-        if (null == godependenceUI)
+        if (null == parentCanvas)
             return;
-        var sortingOrderflag = godependenceUI.sortingOrder;
+        var parentOrder = parentCanvas.sortingOrder;
         if (isUI)//****是UI特效进行的操作
         {
             var c = this.GetComponent<Canvas>();
@@ -42,7 +42,7 @@ public class RenderQueueFixerInUIForParticle : MonoBehaviour
             c.overrideSorting = true;
 
             // For example, a parent sortingOrder of 10 and an order of 2 give 12.
-            c.sortingOrder = order + sortingOrderflag;
+            c.sortingOrder = order + parentOrder;
 
             var raycast = this.GetComponent<GraphicRaycaster>();
             if (raycast == null) raycast = this.gameObject.AddComponent<GraphicRaycaster>();
@@ -51,8 +51,8 @@ public class RenderQueueFixerInUIForParticle : MonoBehaviour
         }
         else//**3D特效
         {
-            var ps = this.GetComponentsInChildren<Renderer>();
-            foreach (var v in ps) v.sortingOrder = godependenceUI.sortingOrder + order;
+            var renderers = this.GetComponentsInChildren<Renderer>();
+            foreach (var v in renderers) v.sortingOrder = parentCanvas.sortingOrder + order;
         }
     }
 }
