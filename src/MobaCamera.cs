@@ -105,7 +105,7 @@ public class MobaCamera : MonoBehaviour
     #region private function
     void Awake()
     {
-        Ins = this as MobaCamera;
+        Ins = this;
         SelfTransfrom = transform;
         SelfCamera = GetComponent<Camera>();
         // The mask is built once, so later changes to groundLayer have no effect.
@@ -405,7 +405,7 @@ public class MobaCamera : MonoBehaviour
 
     public Vector3 ScreenToFollowPoint(Vector2 screenPoint, float planeHeight)
     {
-        var pos4Result = Vector3.zero;
+        var point = Vector3.zero;
         // A plane with normal up and distance -h is the plane y = h. A ray that misses it yields
         // Vector3.zero.
         followPlane.distance = -planeHeight;
@@ -413,17 +413,16 @@ public class MobaCamera : MonoBehaviour
         var result = 0f;
         if (followPlane.Raycast(ray, out result))
         {
-            pos4Result = ray.origin + ray.direction * result;
+            point = ray.origin + ray.direction * result;
         }
-        return pos4Result;
+        return point;
     }
 
     public Vector3 ScreenPointToWorldPoint(Vector2 screenPoint, float groundHigh)
     {
-        var vec = SelfCamera.ScreenToWorldPoint(
+        return SelfCamera.ScreenToWorldPoint(
             new Vector3(screenPoint.x, screenPoint.y, SelfTransfrom.position.y - groundHigh)
         );
-        return vec;
     }
 
     #region point to ground
