@@ -63,24 +63,22 @@ public class RichLable : Singleton<RichLable>
     {
         // For example, "hi %12" becomes "hi <quad name=12 size=14 width=1 />". RichTextSprite
         // later parses the 12 as the sprite index.
-        var result = m_spriteTagRegex.Replace(str, m =>
+        return m_spriteTagRegex.Replace(str, m =>
         {
             return "<quad name=" + m.Groups[1].Value + " size=14 width=1 />";
         });
-        return result;
     }
 
     public static void setValue(GameObject go, string str)
     {
         // go must carry a RichTextLable.
-        var v = go.GetComponent<RichTextLable>();
-        v.text = SetValue(str);
+        go.GetComponent<RichTextLable>().text = SetValue(str);
     }
 
 
-    public static void setValue(RichTextLable go, string str)
+    public static void setValue(RichTextLable label, string str)
     {
-        go.text = SetValue(str);
+        label.text = SetValue(str);
     }
 
 }
