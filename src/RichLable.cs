@@ -20,7 +20,7 @@ public class RichLable : Singleton<RichLable>
     {
     }
 
-    public static Sprite SetFaceSprite(string name)
+    public static Sprite GetFaceSprite(string name)
     {
         // Sprites load on the first lookup. If the folder yields none, loading is tried again on
         // every call.
@@ -43,7 +43,7 @@ public class RichLable : Singleton<RichLable>
         return null;
     }
 
-    public static Sprite SetFaceSprite(int index)
+    public static Sprite GetFaceSprite(int index)
     {
         if (_sprites == null || _sprites.Length <= 0)
         {

@@ -49,7 +49,7 @@ public class RichTextSprite : MaskableGraphic
             if (listTagInfor.Count > 0)
             {
                 // SpriteIndex must parse as an int. A missing sprite falls back to the white texture.
-                Sprite sprite = RichLable.SetFaceSprite(int.Parse(listTagInfor[0].SpriteIndex));
+                Sprite sprite = RichLable.GetFaceSprite(int.Parse(listTagInfor[0].SpriteIndex));
                 if (sprite != null)
                     return sprite.texture;
             }
@@ -75,7 +75,7 @@ public class RichTextSprite : MaskableGraphic
         vh.Clear();
         for (int i = 0; i < listTagInfor.Count; i++)
         {
-            Sprite sprite = RichLable.SetFaceSprite(int.Parse(listTagInfor[i].SpriteIndex));
+            Sprite sprite = RichLable.GetFaceSprite(int.Parse(listTagInfor[i].SpriteIndex));
             // A missing sprite gets zero UVs instead of failing here.
             Vector4 v = sprite != null ? DataUtility.GetOuterUV(sprite) : Vector4.zero;
             // The UV corners follow the vertex order bottom-left, top-left, top-right,
