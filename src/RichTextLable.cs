@@ -24,7 +24,7 @@ public class RichTextLable : Text
         base.OnEnable();
         if (_richTextSprite == null)
         {
-            _richTextSprite = GetComponentInChildren<RichTextSprite>(); ;
+            _richTextSprite = GetComponentInChildren<RichTextSprite>();
         }
     }
 
