@@ -237,8 +237,8 @@ public class StageMgr : Singleton<StageMgr>
      */
     public bool IsStageLocked(int stageId)
     {
-        // Teachers and assistant teachers can open any stage.
-        if (LoginMgr.Ins.loginUserType == UserType.TEACHER || LoginMgr.Ins.loginUserType == UserType.ASSISTANT_TEACHER) //老师在出题， 
+        // Teachers and admins can open any stage.
+        if (LoginMgr.Ins.loginUserType == UserType.TEACHER || LoginMgr.Ins.loginUserType == UserType.ADMIN) //老师在出题， 
         {
             return false;
         }

@@ -15,7 +15,6 @@ namespace cyvalix.online.msg {
     public const int TEACHER_IN_REVIEW = 3;
     public const int OPERATOR = 4;
     public const int ADMIN = 5;
-    public const int ASSISTANT_TEACHER = 5;
     public int type;
     
     public UserType() : base() {
